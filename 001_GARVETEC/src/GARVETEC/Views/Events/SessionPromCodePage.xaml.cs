@@ -1,0 +1,135 @@
+using GARVETEC.Models;
+using GARVETEC.Services;
+using GARVETEC.ViewModels;
+using Plugin.Connectivity;
+using Plugin.FirebasePushNotification;
+using Rg.Plugins.Popup.Services;
+using System;
+using System.Net.Http;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace GARVETEC.Views.Events
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class SessionPromCodePage : Rg.Plugins.Popup.Pages.PopupPage
+    {
+        public int EvenId { get; set; }
+        public SessionPromCodePage(int eventId)
+        {
+            EvenId = eventId;
+            InitializeComponent();
+        }
+
+        protected override void OnAppearing()
+        {
+            try
+            {
+                base.OnAppearing();
+                CrossFirebasePushNotification.Current.OnNotificationReceived += delegate
+                {
+                    DependencyService.Get<ISound>().MakeSound();
+                };
+
+            }
+            catch (Exception )
+            {
+
+                throw;
+            }
+        }
+        private async void SendPromoCode(object sender, EventArgs e)
+        {
+            try
+            {
+                if (!string.IsNullOrEmpty(promoCode.Text))
+                {
+                    if (CrossConnectivity.Current.IsConnected)
+                    {
+                        ApiService service = new ApiService();
+                        UserModel model = SqliteService.GetOneObject<UserModel>();
+                        PromoCodeModel promo = new PromoCodeModel
+                        {
+                            token = model.token,
+                            code = promoCode.Text,
+                            event_id = EvenId.ToString()
+                        };
+                        Acr.UserDialogs.UserDialogs.Instance.ShowLoading("Please Wait ...");
+                        GoingSessionResponse res = await service.GetOneWithPost<GoingSessionResponse, PromoCodeModel>(promo, "webservice", "enter_promocode.php");
+                        Acr.UserDialogs.UserDialogs.Instance.HideLoading();
+                        if (res.code == 0)
+                        {
+                            if (res.action_result.Equals("going"))
+                            {
+                                DependencyService.Get<ShowMessage>().ShortAlert("Reserved Successfully");
+                                await PopupNavigation.Instance.PopAsync(true);
+                                return;
+
+                            }
+                            else if (res.action_result.Equals("notgoing"))
+                            {
+                                DependencyService.Get<ShowMessage>().ShortAlert("Cancelled Successfully");
+                                await PopupNavigation.Instance.PopAsync(true);
+                                return;
+                            }
+
+
+                        }
+                        else
+                        {
+                            if (res.code == 23)
+                            {
+                                DependencyService.Get<ShowMessage>().ShortAlert("Wrong Promo Code or Used before");
+                                await PopupNavigation.Instance.PopAsync(true);
+                                return;
+                            }
+                            else if (res.code == 20)
+                            {
+                                DependencyService.Get<ShowMessage>().ShortAlert("Un Authorize User");
+                                await PopupNavigation.Instance.PopAsync(true);
+                                return;
+                            }
+                            else if (res.code == 19)
+                            {
+                                DependencyService.Get<ShowMessage>().ShortAlert("Missing Data");
+                                await PopupNavigation.Instance.PopAsync(true);
+                                return;
+                            }
+                        }
+                    }
+                    else
+                    {
+                        DependencyService.Get<ShowMessage>().ShortAlert("Check Internet Connection");
+                        return;
+                    }
+                }
+                else
+                {
+                    promoCode.Focus();
+                    DependencyService.Get<ShowMessage>().ShortAlert("Enter Code Please");
+
+                }
+
+            }
+            catch (Exception)
+            {
+
+
+            }
+        }
+        private async void HideStack(object sender, EventArgs e)
+        {
+            try
+            {
+                await Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAsync(true);
+            }
+            catch (Exception)
+            {
+
+
+            }
+        }
+
+
+    }
+}

@@ -1,0 +1,164 @@
+using GARVETEC.Renders;
+using GARVETEC.Services;
+using GARVETEC.ViewModels;
+using FFImageLoading.Forms;
+using Plugin.FirebasePushNotification;
+using Plugin.Media;
+using Plugin.Permissions;
+using Plugin.Permissions.Abstractions;
+using Rg.Plugins.Popup.Services;
+using System;
+using System.IO;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace GARVETEC.Views.Posts
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class AddPostPage : Rg.Plugins.Popup.Pages.PopupPage
+    {
+        public int EventId { get; set; }
+        public string ImageBase64 { get; set; }
+        public AddPostPage(int eventId)
+        {
+            InitializeComponent();
+            EventId = eventId;
+            BindingContext = new AllEventsViewModel(Navigation);
+        }
+        protected override void OnAppearing()
+        {
+            try
+            {
+                base.OnAppearing();
+                CrossFirebasePushNotification.Current.OnNotificationReceived += (s, p) =>
+                {
+                    var sound = DependencyService.Get<ISound>();
+                    sound.MakeSound();
+                };
+            }
+            catch (Exception) { throw; }
+        }
+        private async void SendPost(object sender, EventArgs e)
+        {
+            try
+            {
+                if (!string.IsNullOrEmpty(postText.Text?.Trim()))
+                {
+                    if (Plugin.Connectivity.CrossConnectivity.Current.IsConnected)
+                    {
+                        var apiService = new ApiService();
+                        var userLastDataModel = SqliteService.GetOneObject<Models.UserModel>();
+                        var data = new Models.SendPostModel
+                        {
+                            event_id = EventId.ToString(),
+                            img_video = ImageBase64,
+                            post_text = postText.Text.Trim(),
+                            token = userLastDataModel.token
+                        };
+                        Acr.UserDialogs.UserDialogs.Instance.ShowLoading("Please Wait ..");
+                        var result = await apiService.GetOneWithPost<Models.ResponsePostCode, Models.SendPostModel>(data, "webservice", "add_new_post.php");
+                        Acr.UserDialogs.UserDialogs.Instance.HideLoading();
+                        if (result.code == (int)AuthorizedHelper.image_too_big)
+                        {
+                            DependencyService.Get<ShowMessage>().ShortAlert("image or video too big more than 4 mb");
+                        }
+                        else if (result.code == (int)AuthorizedHelper.Success)
+                        {
+                            DependencyService.Get<ShowMessage>().ShortAlert("Post Added Successfully");
+                            await PopupNavigation.Instance.PopAsync(true);
+                        }
+                        else if (result.code == (int)AuthorizedHelper.un_authorized)
+                        {
+                            DependencyService.Get<ShowMessage>().ShortAlert("Un Authorized User");
+                            await PopupNavigation.Instance.PopAsync(true);
+                        }
+                    }
+                    else
+                    {
+                        DependencyService.Get<ShowMessage>().ShortAlert("Check Internet Connection");
+                    }
+                }
+                else
+                {
+                    postText.Focus();
+                    DependencyService.Get<ShowMessage>().ShortAlert("Write your Post");
+                }
+
+            }
+            catch (Exception ex)
+            {
+                DependencyService.Get<ShowMessage>().ShortAlert("Enter comment");
+            }
+        }
+        private async void UploadPhotoClicked(object sender, EventArgs e)
+        {
+            try
+            {
+                try
+                {
+                    var status = await CrossPermissions.Current.CheckPermissionStatusAsync(Permission.Photos);
+                    if (status != PermissionStatus.Granted)
+                    {
+                        await CrossPermissions.Current.ShouldShowRequestPermissionRationaleAsync(Permission.Photos);
+
+                        var results = await CrossPermissions.Current.RequestPermissionsAsync(Permission.Photos);
+                        //Best practice to always check that the key exists
+                        if (results.ContainsKey(Permission.Photos))
+                            status = results[Permission.Photos];
+                    }
+                }
+                catch (Exception ex)
+                {
+                    var message = ex.Message;
+                }
+                await CrossMedia.Current.Initialize();
+                var file = await CrossMedia.Current.PickPhotoAsync();
+                if (file == null)
+                {
+                    return;
+                }
+                Stream stream = file.GetStream();
+                byte[] result = new byte[stream.Length];
+                stream.Read(result, 0, (int)stream.Length);
+                result = DependencyService.Get<ICopmressImage>().ResizeImage(result, 300, 300);
+                var model = Convert.ToBase64String(result);
+                this.ImageBase64 = model;
+
+                var Base64Stream = Convert.FromBase64String(model);
+                PostImage.IsVisible = true;
+                PostImage.Source = ImageSource.FromStream(() => new MemoryStream(Base64Stream));
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine(ex);
+                throw;
+            }
+        }
+
+        private void OpenCameraClicked(object sender, EventArgs e)
+        {
+          
+        }
+
+        private async void HideStack(object sender, EventArgs e)
+        {
+            try
+            {
+                await PopupNavigation.Instance.PopAsync(true);
+            }
+            catch (Exception ex)
+            {
+            }
+        }
+        private async void OnClose(object sender, EventArgs e)
+        {
+            try
+            {
+                await PopupNavigation.Instance.PopAsync(true);
+            }
+            catch (Exception ex)
+            {
+            }
+        }
+    }
+}
