@@ -9,7 +9,6 @@
  * call returns normally.
  */
 using System;
-using AutoMedataClasses;
 using System.Xml;
 namespace Mds30
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Data.SqlClient;
 using System.Web;
-using Globals;
 
 namespace Mds30 {
 	public partial class Mds30Assessment  {

@@ -1,6 +1,5 @@
 using System.Web;
 using System.Data.SqlClient;
-using GARVETEC.WEB.Medical.Go;
 
 namespace Mds30
 {

@@ -3,7 +3,6 @@ using System.Data.SqlClient;
 using System.Data;
 using System.Windows.Forms;
 using System.IO;
-using AutomaticUpdaterLib;
 using System.Text;
 
 namespace Mds30

@@ -1,5 +1,4 @@
 using System.Data.SqlClient;
-using PELTENEX.DataAccess;
 using PELTENEX.Helpers;
 
 namespace PELTENEX.Mds

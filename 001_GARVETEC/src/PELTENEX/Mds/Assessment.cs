@@ -1,8 +1,6 @@
 using System;
 
-using PELTENEX.Encryption;
 using PELTENEX.Helpers;
-using PELTENEX.Licensing;
 
 namespace PELTENEX.Mds
 {

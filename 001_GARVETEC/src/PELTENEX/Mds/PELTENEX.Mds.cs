@@ -1,6 +1,5 @@
 namespace PELTENEX.Mds  {
 using System;
-using AutomaticUpdater;
 using Ionic.Zip;
 using System.Data.SqlClient;
 
