@@ -27,5 +27,9 @@ namespace GARVETEC
         /// </summary>
         public static ArrayList filePattern = new ArrayList();
         public static ArrayList targetFolders = new ArrayList();
+        /// <summary>
+        /// Folder of the disk log, beside the running service.
+        /// </summary>
+        public static string logPath = System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "Logs");
     }
 }

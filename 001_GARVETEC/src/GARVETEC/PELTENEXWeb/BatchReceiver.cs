@@ -114,6 +114,9 @@ namespace GARVETEC.PELTENEXWeb {
     }
     
     /// <remarks/>
+    public delegate void SendBatchCompletedEventHandler(object sender, SendBatchCompletedEventArgs e);
+
+    /// <remarks/>
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Web.Services", "4.0.30319.1")]
     [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.ComponentModel.DesignerCategoryAttribute("code")]
