@@ -16,7 +16,7 @@ namespace Mds30
         ///// <returns>bool</returns>
         public bool GetByUID(int AssessmentUID, int? UserUID)
         {
-            SqlConnection sqlconn = new SqlConnection(Mds30.Mds30Assessment.ConnectionString);
+            SqlConnection sqlconn = new SqlConnection(this.ConnectionString);
             sqlconn.Open();
 
             try
