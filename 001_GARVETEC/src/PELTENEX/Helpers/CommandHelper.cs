@@ -5,6 +5,7 @@
  * everything, or execute a reader and call CleanupCmd afterwards.
  */
 using System;
+using System.Configuration;
 using System.Data;
 using System.Data.SqlClient;
 
@@ -81,7 +82,8 @@ namespace PELTENEX.Helpers
 
         public string GetConnectionString(string connName)
         {
-            return "";
+            ConnectionStringSettings settings = ConfigurationManager.ConnectionStrings[connName];
+            return settings == null ? "" : settings.ConnectionString;
         }
 
 

@@ -98,6 +98,7 @@ using System.Data.SqlClient;
             AC1y = recText.Substring(354, 1).Trim();
             A2 = recText.Substring(355, 5).Trim();
             A3a = recText.Substring(360, 8).Trim();
+            A3b = recText.Substring(368, 1).Trim();
             A4a = recText.Substring(369, 8).Trim();
             A4b = recText.Substring(377, 1).Trim();
             A5 = recText.Substring(378, 1).Trim();
