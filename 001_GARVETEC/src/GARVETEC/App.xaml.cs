@@ -16,15 +16,14 @@ namespace GARVETEC
 	{
         public App ()
 		{
+            // Loads the resources declared in App.xaml, including the shared button style and font.
+            InitializeComponent();
             try
             {
                 if (SqliteService.GetOneObject<Models.UserModel>() == null)
                     MainPage = new SplashScreen();
                 else
                 {
-                    // Loads the resources declared in App.xaml, including the shared button style
-                    // and font; neither splash-screen branch makes this call.
-                    InitializeComponent();       
                     MainPage = new LoginPage(); 
                 }
             }

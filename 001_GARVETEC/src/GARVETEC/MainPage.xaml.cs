@@ -13,7 +13,7 @@ using Xamarin.Forms.Xaml;
 namespace GARVETEC
 {
 	[XamlCompilation(XamlCompilationOptions.Compile)]
-	public partial class MainPage : TabbedPage
+	public partial class MainPage : Xamarin.Forms.TabbedPage
 	{
 		public MainPage()
 		{

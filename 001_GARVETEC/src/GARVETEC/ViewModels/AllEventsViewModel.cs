@@ -22,6 +22,7 @@ using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Threading.Tasks;
 using Xamarin.Forms;
+using AllEvents = GARVETEC.Models.AllEvents;
 
 namespace GARVETEC.ViewModels
 {

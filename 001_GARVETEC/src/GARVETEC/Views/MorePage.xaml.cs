@@ -5,7 +5,6 @@
  * incoming push notifications.
  */
 using System;
-using GARVETEC.Services.Request;
 using FFImageLoading.Forms;
 using Plugin.FirebasePushNotification;
 using Plugin.FirebasePushNotification.Abstractions;

@@ -1,8 +1,4 @@
-using GARVETEC.ServiceClients;
-using GARVETEC.LocalData;
 using GARVETEC.Models;
-using GARVETEC.ServiceClients;
-using GARVETEC.Utils;
 using GARVETEC.Views.User;
 using Acr.UserDialogs;
 using Newtonsoft.Json;

@@ -4,7 +4,6 @@
  * push notification.
  */
 using System;
-using GARVETEC.CustomRenderers;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Plugin.FirebasePushNotification;

@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
-using GARVETEC.Utils;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using GARVETEC.ViewModels;
 using GARVETEC.Services;
-using GARVETEC.Pages;
 using SlideOverKit;
 using GARVETEC.Models;
 using SQLite;

@@ -105,7 +105,7 @@ namespace GARVETEC.Views.User
                             //some code to switch page
                             if (responseAddNewPassword.code == 0)
                             {
-                                Application.Current.MainPage = new LoginPage();
+                                Xamarin.Forms.Application.Current.MainPage = new LoginPage();
                             }
                             else if (responseAddNewPassword.code == 20)
                             {

@@ -1,0 +1,43 @@
+/*
+ * Stand-in for Plugin.Permissions: the host has no permission prompts, so every permission is
+ * granted.
+ */
+using System.Collections.Generic;
+using System.Linq;
+using System.Threading.Tasks;
+
+namespace Plugin.Permissions.Abstractions
+{
+    public enum Permission { Unknown, Calendar, Camera, Contacts, Location, Microphone, Phone, Photos, Reminders, Sensors, Sms, Storage }
+
+    public enum PermissionStatus { Denied, Disabled, Granted, Restricted, Unknown }
+
+    public interface IPermissions
+    {
+        Task<PermissionStatus> CheckPermissionStatusAsync(Permission permission);
+        Task<bool> ShouldShowRequestPermissionRationaleAsync(Permission permission);
+        Task<Dictionary<Permission, PermissionStatus>> RequestPermissionsAsync(params Permission[] permissions);
+    }
+}
+
+namespace Plugin.Permissions
+{
+    using Plugin.Permissions.Abstractions;
+
+    public class PermissionsImplementation : IPermissions
+    {
+        public Task<PermissionStatus> CheckPermissionStatusAsync(Permission permission) =>
+            Task.FromResult(PermissionStatus.Granted);
+
+        public Task<bool> ShouldShowRequestPermissionRationaleAsync(Permission permission) =>
+            Task.FromResult(false);
+
+        public Task<Dictionary<Permission, PermissionStatus>> RequestPermissionsAsync(params Permission[] permissions) =>
+            Task.FromResult(permissions.Distinct().ToDictionary(p => p, p => PermissionStatus.Granted));
+    }
+
+    public static class CrossPermissions
+    {
+        public static IPermissions Current { get; set; } = new PermissionsImplementation();
+    }
+}
