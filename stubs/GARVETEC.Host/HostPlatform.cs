@@ -62,7 +62,7 @@ namespace GARVETEC.Host
 
         public Task<Stream> GetStreamAsync(Uri uri, CancellationToken cancellationToken) => http.GetStreamAsync(uri, cancellationToken);
 
-        public IIsolatedStorageFile GetUserStoreForApplication() => throw new NotSupportedException("No isolated storage on the stand-in host.");
+        public IIsolatedStorageFile GetUserStoreForApplication() => new HostStorage(Path.Combine(Path.GetTempPath(), "GARVETEC.Host"));
 
         public void OpenUriAction(Uri uri) => PhoneHost.Current?.Print("[open link] " + uri);
 
@@ -114,6 +114,37 @@ namespace GARVETEC.Host
                 timer = null;
             }
         }
+    }
+
+    /// <summary>The app's own storage, where Forms caches downloaded images: a folder of this machine.</summary>
+    sealed class HostStorage : IIsolatedStorageFile
+    {
+        readonly string root;
+
+        public HostStorage(string root)
+        {
+            this.root = root;
+            Directory.CreateDirectory(root);
+        }
+
+        string Full(string path) => Path.Combine(root, path);
+
+        public Task CreateDirectoryAsync(string path)
+        {
+            Directory.CreateDirectory(Full(path));
+            return Task.CompletedTask;
+        }
+
+        public Task<bool> GetDirectoryExistsAsync(string path) => Task.FromResult(Directory.Exists(Full(path)));
+
+        public Task<bool> GetFileExistsAsync(string path) => Task.FromResult(File.Exists(Full(path)));
+
+        public Task<DateTimeOffset> GetLastWriteTimeAsync(string path) => Task.FromResult(new DateTimeOffset(File.GetLastWriteTimeUtc(Full(path))));
+
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access) => OpenFileAsync(path, mode, access, FileShare.Read);
+
+        public Task<Stream> OpenFileAsync(string path, FileMode mode, FileAccess access, FileShare share) =>
+            Task.FromResult<Stream>(new FileStream(Full(path), mode, access, share));
     }
 
     sealed class HostDeviceInfo : DeviceInfo
