@@ -71,7 +71,7 @@ namespace SqlServerStandIn
                     {
                         case Tds.PreLogin: PreLoginResponse(w); break;
                         case Tds.Login7: nextPacketSize = Login(payload, w); break;
-                        case Tds.Rpc: Rpc(payload, (status & 0x08) != 0, w); break;
+                        case Tds.Rpc: Rpc(payload, (status & 0x18) != 0, w); break; // reset connection (skip tran)
                         case Tds.Attention: w.Done(0xFD, 0x0020, 0, 0); break;
                         case Tds.SqlBatch:
                             w.Error(2812, "The SQL Server stand-in runs stored procedures only.", null);
@@ -83,8 +83,11 @@ namespace SqlServerStandIn
                     packetSize = nextPacketSize;
                 }
             }
-            catch (IOException) { }
-            catch (ObjectDisposedException) { }
+            catch (Exception e)
+            {
+                // A closed connection ends here; anything else is logged, as it would end the process.
+                if (!(e is IOException || e is ObjectDisposedException)) Console.Error.WriteLine("connection {0}: {1}", spid, e);
+            }
             finally
             {
                 lock (clients) clients.Remove(client);

@@ -19,6 +19,8 @@ namespace Service.Tests
 
         public StandInFixture()
         {
+            // Mds30Batch keeps its temp files in a Batches folder beside the libraries.
+            Directory.CreateDirectory(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Batches"));
             string[] source = new SqlConnectionStringBuilder(DatabaseTests.ConnectionString).DataSource.Split(',');
             server = SqlServerStandIn.Program.Start(source[0], int.Parse(source[1]),
                 Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "StandInData.xml"));
