@@ -154,12 +154,12 @@ namespace SqlServerStandIn
 
             // MDS 2.0 and OASIS: the batch procedures of CommandHelper's callers; the facility comes
             // from the header record (the first line) of the uploaded text.
-            AddBatchProcs("MdsBatches", "MdsAssessments", "AssessmentUID",
+            AddBatchProcs("MdsBatches", "MdsAssessments",
                 c => HeaderFacility(c, 155, 29)); // FAC_ST, FAC_ID of the A0 header
-            AddBatchProcs("OasisBatches", "OasisAssessments", "AssessmentUID",
+            AddBatchProcs("OasisBatches", "OasisAssessments",
                 c => HeaderFacility(c, 153, 27)); // ACY_ST, HHA_AGENCY_ID of the A1 header
             // MDS 3.0: the batch's own STATE_CD and FAC_ID parameters.
-            AddBatchProcs("Mds30Batches", "Mds30Assessments", "AssessmentUID",
+            AddBatchProcs("Mds30Batches", "Mds30Assessments",
                 c => FindFacility(c.Get("STATE_CD") as string, c.Get("FAC_ID") as string));
 
             // The MDS 2.0 assessment row also shows its batch's facility and header identifiers.
@@ -213,7 +213,7 @@ namespace SqlServerStandIn
         }
 
         /// <summary>The batch and assessment procedures of one kind of batch (prefix _Batches_, _Assessments_).</summary>
-        void AddBatchProcs(string batchTable, string assessmentTable, string assessmentKey, Func<ProcCall, Facility> facilityOf)
+        void AddBatchProcs(string batchTable, string assessmentTable, Func<ProcCall, Facility> facilityOf)
         {
             Table batches = new Table(batchTable,
                 new Column("AuthorUID", SqlKind.Int), new Column("FacilityUID", SqlKind.Int),
@@ -232,7 +232,7 @@ namespace SqlServerStandIn
             {
                 Facility facility = facilityOf(c);
                 if (facility == null) { c.ReturnStatus = -1; return; }
-                int uid = batches.Insert(c.Values("FacilityUID"));
+                int uid = batches.Insert(c.Values());
                 Dictionary<string, object> row = batches.Get(uid);
                 DateTime now = DateTime.Now;
                 batches.Set(row, "FacilityUID", SqlKind.Int, facility.UID);
@@ -244,8 +244,8 @@ namespace SqlServerStandIn
                 c.ReturnStatus = uid;
             });
             Register(b + "Insert", c => Insert(batches, c));
-            Register(b + "Update", c => Update(batches, c.Int("UID"), c.Values("UID")));
-            Register(b + "UpdateHeaderTrailer", c => Update(batches, c.Int("BatchUID"), c.Values("BatchUID")));
+            Register(b + "Update", c => batches.Update(c.Int("UID"), c.Values("UID")));
+            Register(b + "UpdateHeaderTrailer", c => batches.Update(c.Int("BatchUID"), c.Values("BatchUID")));
             Register(b + "SelectByUID", c =>
             {
                 ResultSet rs = batches.Select(Where(batches.Get(c.Int("BatchUID"))));
@@ -261,8 +261,8 @@ namespace SqlServerStandIn
             });
 
             Register(a + "Insert", c => Insert(assessments, c));
-            Register(a + "Update", c => Update(assessments, c.Int("UID"), c.Values("UID")));
-            Register(a + "SelectByUID", c => c.ResultSets.Add(assessments.Select(Where(assessments.Get(c.Int(assessmentKey))))));
+            Register(a + "Update", c => assessments.Update(c.Int("UID"), c.Values("UID")));
+            Register(a + "SelectByUID", c => c.ResultSets.Add(assessments.Select(Where(assessments.Get(c.Int("AssessmentUID"))))));
             Register(a + "ListForBatch", c =>
             {
                 int batchUid = c.Int("BatchUID");
@@ -292,11 +292,6 @@ namespace SqlServerStandIn
             int uid = table.Insert(c.Values());
             c.SetOutput("UID", uid);
             c.ReturnStatus = uid;
-        }
-
-        static void Update(Table table, int uid, IEnumerable<Param> values)
-        {
-            table.Update(uid, values);
         }
     }
 }
