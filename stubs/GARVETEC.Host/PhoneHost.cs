@@ -1,7 +1,8 @@
 /*
  * Stand-in for the phone project's start-up and screen. It sets up Xamarin.Forms without a
- * platform, registers what the phone project would, passes the backend address to ApiService,
- * creates the App and runs it on a UiLoop. Like the phone it shows the top modal page or else the
+ * platform, registers what the phone project would, passes the backend address to ApiService
+ * (the app developer's record too is read from there), creates the App and runs it on a UiLoop.
+ * Like the phone it shows the top modal page or else the
  * main page, sends appearing and disappearing, and drops the modal pages when the main page is
  * replaced. It prints the shown page's elements whenever they change and takes commands that stand
  * for a user's touches: type into an entry, tap a button, tappable view, list row or tab, go back,
@@ -60,6 +61,7 @@ namespace GARVETEC.Host
             platform.Loop = host.Loop;
             SetUpForms();
             ApiService.BaseAddress = backendAddress;
+            ApiService.DeveloperAddress = ApiService.BaseAddress + "api/Work";
             if (databasePath != null)
                 SqliteService.DatabasePath = databasePath;
             host.Loop.InvokeAsync(() =>

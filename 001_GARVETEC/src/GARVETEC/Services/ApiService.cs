@@ -25,6 +25,9 @@ namespace GARVETEC.Services
         /// <summary>The folder of uploaded images; an image name that the service returns is appended to it.</summary>
         public static string ImageUrl => BaseAddress + "admin/uploads/";
 
+        /// <summary>The address of the app developer's record, when the platform project points it elsewhere than the page's own.</summary>
+        public static string DeveloperAddress { get; set; }
+
         public async Task<TResponse> GetOneWithPost<TResponse, TRequest>(TRequest body, string folder, string file)
         {
             var content = new StringContent(JsonConvert.SerializeObject(body), Encoding.UTF8, "application/json");

@@ -78,7 +78,7 @@ namespace GARVETEC.Views
                 // The loading dialog covers only the request and is hidden once the result
                 // returns.
                 Acr.UserDialogs.UserDialogs.Instance.ShowLoading("Please Wait...");
-                string url = "http://apps-api.example/api/Work";
+                string url = ApiService.DeveloperAddress ?? "http://apps-api.example/api/Work";
                 var returnedData = await p.GenericGetOne<AppDeveloperModel>(url);
                 Acr.UserDialogs.UserDialogs.Instance.HideLoading();
                 return returnedData;
