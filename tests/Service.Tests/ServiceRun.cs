@@ -131,8 +131,9 @@ namespace Service.Tests
         public void Stop()
         {
             if (process == null || process.HasExited) return;
+            // OnStop runs on the signal; the worker thread keeps the process alive after it.
             Process.Start("kill", process.Id.ToString()).WaitForExit();
-            if (!process.WaitForExit(15000)) process.Kill();
+            if (!process.WaitForExit(3000)) process.Kill();
             process = null;
         }
 

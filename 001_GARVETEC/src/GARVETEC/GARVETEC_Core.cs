@@ -52,6 +52,10 @@ namespace GARVETEC
         /// </summary>
         private int timerInterval = 5 * 60 * 1000; //how quickly to check for files (5 min * 60 seconds * 1000 milliseconds)
         private ProblemFiles problemFiles;
+        /// <summary>
+        /// The appSettings as ReadConfig last read them from the config file.
+        /// </summary>
+        private System.Collections.Specialized.NameValueCollection appSettings;
 
         public GARVETEC_Core()
         {
@@ -226,8 +230,12 @@ namespace GARVETEC
         protected void ReadConfig()
         {
             // Forces the appSettings section to be reloaded from disk, so edits to the config file
-            // take effect on the next pass without restarting the service.
+            // take effect on the next pass without restarting the service. Mono's RefreshSection
+            // keeps the section it read first, so the file is also opened anew here.
             ConfigurationManager.RefreshSection("appSettings");
+            appSettings = new System.Collections.Specialized.NameValueCollection();
+            foreach (KeyValueConfigurationElement setting in ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None).AppSettings.Settings)
+                appSettings[setting.Key] = setting.Value;
             // Interval is given in minutes; for example "10" gives 10 * 60 * 1000 = 600000 ms of
             // sleep between passes.
             timerInterval = int.Parse(GetConfigValue("Interval", "5")) * 60 * 1000;
@@ -246,15 +254,15 @@ namespace GARVETEC
 
             //Read list of target folders
             GARVETEC_Settings.targetFolders.Clear();
-            foreach (string key in ConfigurationManager.AppSettings.AllKeys)
+            foreach (string key in appSettings.AllKeys)
             {
                 // Every key beginning with TARGETFOLDER in any letter case, such as TargetFolder1
                 // and TargetFolder2, adds one folder; blank values are dropped.
                 if (key.ToUpper().StartsWith("TARGETFOLDER"))
                 {
-                    if (ConfigurationManager.AppSettings[key] != null)
+                    if (appSettings[key] != null)
                     {
-                        string path = ConfigurationManager.AppSettings[key].ToString().Trim();
+                        string path = appSettings[key].ToString().Trim();
 
                         if (path != "")
                         {
@@ -271,13 +279,13 @@ namespace GARVETEC
         /// </summary>
         protected string GetConfigValue(string settingName, string defaultValue)
         {
-            if (ConfigurationManager.AppSettings[settingName] == null)
+            if (appSettings[settingName] == null)
             {
                 return defaultValue;
             }
             else
             {
-                string value = ConfigurationManager.AppSettings[settingName].ToString().Trim();
+                string value = appSettings[settingName].ToString().Trim();
                 if (value == "")
                     return defaultValue;
                 else

@@ -28,8 +28,8 @@ namespace GARVETEC
         public static ArrayList filePattern = new ArrayList();
         public static ArrayList targetFolders = new ArrayList();
         /// <summary>
-        /// Folder of the disk log, beside the running service.
+        /// Folder of the disk log, beside the service's assemblies.
         /// </summary>
-        public static string logPath = System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "Logs");
+        public static string logPath = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(typeof(GARVETEC_Settings).Assembly.Location), "Logs");
     }
 }
