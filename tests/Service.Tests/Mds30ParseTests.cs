@@ -15,6 +15,9 @@ namespace Service.Tests
         public Mds30ParseTests()
         {
             Directory.CreateDirectory(dir);
+            // Mds30Batch keeps its temp files in a Batches folder beside the libraries, which the
+            // service creates before each scan.
+            Directory.CreateDirectory(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Batches"));
         }
 
         public void Dispose()
