@@ -2,7 +2,7 @@
  * Stand-in for the phone platform's part of Xamarin.Forms: the platform services (Android as the
  * runtime platform, the main thread and timers on the host's UiLoop), the device info, the system
  * resources, and the services that the phone project registers for the app (toasts, sound and
- * image resizing). Toasts and sounds are printed.
+ * image resizing), and the share sheet. Toasts, sounds and shared messages are printed.
  */
 using System;
 using System.Collections.Generic;
@@ -173,6 +173,24 @@ namespace GARVETEC.Host
     public sealed class HostSound : ISound
     {
         public void MakeSound() => PhoneHost.Current?.Print("[sound]");
+    }
+
+    /// <summary>The phone's share sheet and browser: what is shared and the opened link are printed.</summary>
+    public sealed class HostShare : Plugin.Share.Abstractions.IShare
+    {
+        public Task<bool> Share(Plugin.Share.Abstractions.ShareMessage message, Plugin.Share.Abstractions.ShareOptions options = null)
+        {
+            PhoneHost.Current?.Print("[share] " + string.Join(" ", new[] { message.Title, message.Text, message.Url }).Trim());
+            return Task.FromResult(true);
+        }
+
+        public Task<bool> OpenBrowser(string url, Plugin.Share.Abstractions.BrowserOptions options = null)
+        {
+            if (!Uri.TryCreate(url, UriKind.Absolute, out _))
+                return Task.FromResult(false);
+            PhoneHost.Current?.Print("[open link] " + url);
+            return Task.FromResult(true);
+        }
     }
 
     /// <summary>The phone project's image resizing: scales the image to fit width by height and encodes it as JPEG.</summary>

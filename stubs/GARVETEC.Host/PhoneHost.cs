@@ -5,8 +5,9 @@
  * Like the phone it shows the top modal page or else the
  * main page, sends appearing and disappearing, and drops the modal pages when the main page is
  * replaced. It prints the shown page's elements whenever they change and takes commands that stand
- * for a user's touches: type into an entry, tap a button, tappable view, list row or tab, go back,
- * hand over a photo and raise a push notification.
+ * for a user's touches: type into an entry, tap a button, tappable view, list row or tab, pull a
+ * list to refresh it, go back, hand over a photo and raise a push notification. Shared messages are
+ * printed.
  */
 using System;
 using System.Collections.Generic;
@@ -85,6 +86,7 @@ namespace GARVETEC.Host
             DependencyService.Register<ShowMessage, HostMessages>();
             DependencyService.Register<ISound, HostSound>();
             DependencyService.Register<ICopmressImage, HostImageCompressor>();
+            Plugin.Share.CrossShare.Current = new HostShare();
         }
 
         public void Print(string text)
@@ -127,7 +129,7 @@ namespace GARVETEC.Host
         }
 
         public const string Help =
-            "commands: type <entry> <text> | tap <item> | back | photo <file> | push <message> | show | wait <seconds> | quit\n" +
+            "commands: type <entry> <text> | tap <item> | pull <list> | back | photo <file> | push <message> | show | wait <seconds> | quit\n" +
             "an entry or item is its number in the list, its x:Name or its text";
 
         Page TopPage()
@@ -306,6 +308,11 @@ namespace GARVETEC.Host
                     if (item == null)
                         return Fail("nothing to tap called " + rest);
                     Tap(item);
+                    return true;
+                case "pull":
+                    if (!(Leaf(TopPage())?.FindByName(rest) is ListView pulled) || !pulled.IsVisible || !pulled.IsPullToRefreshEnabled)
+                        return Fail("no list to pull called " + rest);
+                    ((IListViewController)pulled).SendRefreshing();
                     return true;
                 case "back":
                     return Back();
