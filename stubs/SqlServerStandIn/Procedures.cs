@@ -6,10 +6,13 @@
  * new UID as RETURN value (and in @UID when the caller asks for it as output), SelectByUID returns
  * the row, ListForBatch the UIDs of a batch. A *_ReceiveBatch_ws procedure matches the batch to a
  * facility of the data file by state code and facility ID, and returns -1 when none matches.
- * The store lives in memory for as long as the stand-in runs.
+ * MDS 2.0 validation rules and OASIS feedback reports are rows of the data file, read by the
+ * procedures that select them; validation failures and MDS 3.0 RUG scores are inserted like the
+ * batches. The store lives in memory for as long as the stand-in runs.
  */
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Xml.Linq;
 
@@ -108,6 +111,27 @@ namespace SqlServerStandIn
             row[column] = value;
         }
 
+        /// <summary>
+        /// Rows of the data file, one per element: the declared columns from the attributes of the
+        /// same names (UID included), and textColumn from the element's text.
+        /// </summary>
+        public void Load(IEnumerable<XElement> elements, string textColumn)
+        {
+            foreach (XElement e in elements)
+            {
+                Dictionary<string, object> row = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
+                foreach (Column c in columns)
+                {
+                    string v = c.Name == textColumn ? e.Value.Trim() : (string)e.Attribute(c.Name);
+                    if (v != null) row[c.Name] = c.Kind == SqlKind.Int ? Int32.Parse(v)
+                        : c.Kind == SqlKind.DateTime ? DateTime.Parse(v, CultureInfo.InvariantCulture) : (object)v;
+                }
+                int uid = (int)row["UID"];
+                rows[uid] = row;
+                lastUid = Math.Max(lastUid, uid);
+            }
+        }
+
         public Dictionary<string, object> Get(int uid)
         {
             Dictionary<string, object> row;
@@ -183,6 +207,35 @@ namespace SqlServerStandIn
                         .Concat(prior.Select(n => (object)null)).ToArray();
                 }
             };
+
+            // MDS 2.0 validation: the rules of a type and scope, each a UID and the C# statements
+            // of its Code; Assessment.Validate stores each failure it finds.
+            Table rules = new Table("MdsValidationRules", new Column("RuleType", SqlKind.String),
+                new Column("Scope", SqlKind.String), new Column("Code", SqlKind.String));
+            rules.Load(data.Elements("ValidationRule"), "Code");
+            Register("_MdsValidationRules_Read", c => c.ResultSets.Add(rules.Select(rules.Rows.Where(r =>
+                String.Equals((string)r["RuleType"], c.Get("RuleType") as string, StringComparison.OrdinalIgnoreCase)
+                && String.Equals((string)r["Scope"], c.Get("Scope") as string, StringComparison.OrdinalIgnoreCase)))));
+            Table results = Tables["MdsValidationResults"] = new Table("MdsValidationResults");
+            Register("_MdsvalidationResults_Insert", c => Insert(results, c));
+
+            // OASIS initial feedback and final validation reports, selected by @ReportUID.
+            Table initial = new Table("OasisInitial", new Column("BatchUID", SqlKind.Int),
+                new Column("SubmissionDateTime", SqlKind.DateTime), new Column("Records", SqlKind.Int),
+                new Column("ReportData", SqlKind.String));
+            initial.Load(data.Elements("OasisInitial"), "ReportData");
+            Register("_OasisInitial_SelectByUID", c => c.ResultSets.Add(initial.Select(Where(initial.Get(c.Int("ReportUID"))))));
+            Table final = new Table("OasisFinal", new Column("BatchUID", SqlKind.Int),
+                new Column("ReportDateTime", SqlKind.DateTime), new Column("Processed", SqlKind.Int),
+                new Column("Rejected", SqlKind.Int), new Column("Duplicate", SqlKind.Int), new Column("O_OO", SqlKind.Int),
+                new Column("WithMessages", SqlKind.Int), new Column("TotalMessages", SqlKind.Int),
+                new Column("ReportData", SqlKind.String));
+            final.Load(data.Elements("OasisFinal"), "ReportData");
+            Register("_OasisFinal_SelectByUID", c => c.ResultSets.Add(final.Select(Where(final.Get(c.Int("ReportUID"))))));
+
+            // MDS 3.0 RUG scores of an assessment, one row per save.
+            Table rugScores = Tables["Mds30AssessmentsRUGScores"] = new Table("Mds30AssessmentsRUGScores");
+            Register("_Mds30AssessmentsRUGScores_Insert", c => Insert(rugScores, c));
         }
 
         public void Register(string name, Procedure proc) { procs[name] = proc; }

@@ -28,6 +28,9 @@ namespace SqlServerStandIn
 
         public int Port { get { return ((IPEndPoint)listener.LocalEndpoint).Port; } }
 
+        /// <summary>The procedures and the store they run against.</summary>
+        public Procedures Procedures { get { return procedures; } }
+
         public void Start()
         {
             listener.Start();

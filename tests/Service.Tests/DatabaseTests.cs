@@ -26,6 +26,9 @@ namespace Service.Tests
                 Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "StandInData.xml"));
         }
 
+        /// <summary>The stand-in's store, where a test reads what a library call wrote.</summary>
+        public SqlServerStandIn.Procedures Procedures { get { return server.Procedures; } }
+
         public void Dispose()
         {
             SqlConnection.ClearAllPools();
@@ -33,7 +36,15 @@ namespace Service.Tests
         }
     }
 
-    public class DatabaseTests : IClassFixture<StandInFixture>, IDisposable
+    /// <summary>The test classes that share the one stand-in (and its port).</summary>
+    [CollectionDefinition(Name)]
+    public class StandInCollection : ICollectionFixture<StandInFixture>
+    {
+        public const string Name = "SQL Server stand-in";
+    }
+
+    [Collection(StandInCollection.Name)]
+    public class DatabaseTests : IDisposable
     {
         private const string ConnName = "SCFSData";
         public static readonly string ConnectionString = ConfigurationManager.ConnectionStrings[ConnName].ConnectionString;
