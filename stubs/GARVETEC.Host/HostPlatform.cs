@@ -104,8 +104,8 @@ namespace GARVETEC.Host
 
             protected override void EnableTimer()
             {
-                UiLoop loop = services.Loop;
-                timer = new Timer(_ => loop.Post(__ => SendSignals(), null), null, 16, 16);
+                // Forms keeps one ticker for all hosts started in a process: it ticks on the loop of the one now running.
+                timer = new Timer(_ => services.Loop.Post(__ => SendSignals(), null), null, 16, 16);
             }
 
             protected override void DisableTimer()

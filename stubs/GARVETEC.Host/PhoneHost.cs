@@ -61,6 +61,7 @@ namespace GARVETEC.Host
             Current = host;
             platform.Loop = host.Loop;
             SetUpForms();
+            PopupNavigation.Instance = new PopupNavigation();
             ApiService.BaseAddress = backendAddress;
             ApiService.DeveloperAddress = ApiService.BaseAddress + "api/Work";
             if (databasePath != null)
