@@ -258,6 +258,8 @@ namespace GARVETEC.Views.Events
                             this.Map.IsVisible = true;
                             this.image.IsVisible = false;
                             this.EventListView.ItemsSource = this.allowedEventsList;
+                            this.pins.Clear();
+                            this.Map.Pins.Clear();
                             foreach (var item in this.allowedEventsList)
                             {
                                 this.Event_Data = new Event();
@@ -371,6 +373,8 @@ namespace GARVETEC.Views.Events
                         this.image.IsVisible = true;
                     }
                 }
+                this.pins.Clear();
+                this.Map.Pins.Clear();
                 foreach (var item in this.allowedEventsList)
                 {
                     this.Event_Data = new Event();

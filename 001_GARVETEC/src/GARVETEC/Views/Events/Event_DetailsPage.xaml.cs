@@ -169,6 +169,11 @@ namespace GARVETEC.Views.Events
                                         endtime.Text = "End Time " + EventDetails.data.end;
                                         attendanceNum.Text = "Num attendance : " + ((EventDetails.data.num_attendees) + "");
                                         location.Text = EventDetails.data.address;
+                                        eventName.Text = EventDetails.data.title;
+                                        eventImage.Source = ApiService.ImageUrl + EventDetails.data.icon;
+                                        numSpeakers.Text = (EventDetails.data.num_speakers) + "";
+                                        numAttendees.Text = (EventDetails.data.num_attendees) + "";
+                                        numSessions.Text = (EventDetails.data.num_sessions) + "";
                                         if (EventDetails.data.speakers == null || EventDetails.data.speakers.Count <= 0)
                                         {
                                             SpeakersListView.IsVisible = false;
@@ -267,10 +272,11 @@ namespace GARVETEC.Views.Events
                             {
                                 scollview.IsVisible = false;
                                 SpeakersListView.IsVisible = true;
-                                foreach (var item in EventDetails.data.speakers)
-                                {
-                                    item.photo = ApiService.ImageUrl + item.photo;
-                                }
+                                if (SpeakersListView.ItemsSource != EventDetails.data.speakers)
+                                    foreach (var item in EventDetails.data.speakers)
+                                    {
+                                        item.photo = ApiService.ImageUrl + item.photo;
+                                    }
                                 SpeakersListView.ItemsSource = EventDetails.data.speakers;
                             }
                             else { SpeakersListView.IsVisible = false; }
