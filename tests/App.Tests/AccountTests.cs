@@ -24,53 +24,13 @@ using Xunit;
 
 namespace App.Tests
 {
-    public sealed class AccountTests : IDisposable
+    public sealed class AccountTests : AppSession
     {
-        static readonly TimeSpan Patience = TimeSpan.FromSeconds(15);
-        readonly string folder = Directory.CreateTempSubdirectory("garvetec-account-").FullName;
         readonly StringWriter mail = new StringWriter();
-        readonly StringWriter screen = new StringWriter();
-        readonly Backend backend;
-        PhoneHost host;
 
-        public AccountTests()
+        public AccountTests() : base("account")
         {
-            var port = new TcpListener(IPAddress.Loopback, 0);
-            port.Start();
-            int number = ((IPEndPoint)port.LocalEndpoint).Port;
-            port.Stop();
-            backend = Backend.Start(number, Path.Combine(AppContext.BaseDirectory, "data.json"), TextWriter.Synchronized(mail));
-        }
-
-        public void Dispose()
-        {
-            host?.Dispose();
-            backend.Dispose();
-            Directory.Delete(folder, true);
-        }
-
-        async Task StartAtLogin()
-        {
-            host = PhoneHost.Start(backend.BaseAddress, Path.Combine(folder, "app.db3"), TextWriter.Synchronized(screen));
-            Assert.True(await host.WaitForAsync(() => host.ShownPage is LoginPage, Patience));
-        }
-
-        Task<bool> Shows<T>() => host.WaitForAsync(() => host.ShownPage is T, Patience);
-
-        /// <summary>Waits until the toast has been shown times times.</summary>
-        Task<bool> Toast(string message, int times = 1) =>
-            host.WaitForAsync(() => Regex.Matches(screen.ToString(), Regex.Escape("[toast] " + message) + "\\r?\\n").Count >= times, Patience);
-
-        async Task Do(params string[] commands)
-        {
-            foreach (string command in commands)
-                await host.ExecuteAsync(command);
-        }
-
-        async Task LogIn(string userName, string password)
-        {
-            await Do("type Username " + userName, "type Password " + password, "tap Login");
-            Assert.True(await host.WaitForAsync(() => host.App.MainPage is MainPage, Patience));
+            StartBackend(DataFile(), TextWriter.Synchronized(mail));
         }
 
         async Task<string> MailedCode(string email)

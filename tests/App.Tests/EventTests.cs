@@ -31,61 +31,31 @@ using Xunit;
 
 namespace App.Tests
 {
-    public sealed class EventTests : IDisposable
+    public sealed class EventTests : AppSession
     {
-        static readonly TimeSpan Patience = TimeSpan.FromSeconds(15);
-        readonly string folder = Directory.CreateTempSubdirectory("garvetec-events-").FullName;
-        readonly StringWriter screen = new StringWriter();
-        Backend backend;
-        PhoneHost host;
-
-        public void Dispose()
-        {
-            host?.Dispose();
-            backend?.Dispose();
-            Directory.Delete(folder, true);
-        }
+        public EventTests() : base("events") { }
 
         /// <summary>Starts the stand-in with data.json, changed by edit, and the app, and logs in.</summary>
         async Task StartAs(string userName, string password, Action<JsonNode> edit = null)
         {
-            string data = Path.Combine(AppContext.BaseDirectory, "data.json");
-            if (edit != null)
+            StartBackend(DataFile(edit == null ? null : (Func<string, string>)(text =>
             {
-                JsonNode store = JsonNode.Parse(File.ReadAllText(data), null, new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip });
+                JsonNode store = JsonNode.Parse(text, null, new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip });
                 edit(store);
-                File.WriteAllText(data = Path.Combine(folder, "data.json"), store.ToJsonString());
-            }
-            var port = new TcpListener(IPAddress.Loopback, 0);
-            port.Start();
-            int number = ((IPEndPoint)port.LocalEndpoint).Port;
-            port.Stop();
-            backend = Backend.Start(number, data, TextWriter.Null);
-            host = PhoneHost.Start(backend.BaseAddress, Path.Combine(folder, "app.db3"), TextWriter.Synchronized(screen));
-            Assert.True(await Shows<LoginPage>());
-            await Do("type Username " + userName, "type Password " + password, "tap Login");
+                return store.ToJsonString();
+            })), TextWriter.Null);
+            await StartAtLogin();
+            await LogIn(userName, password);
             Assert.True(await Shows<AllEventsPage>());
         }
-
-        Task<bool> Shows<T>() => host.WaitForAsync(() => host.ShownPage is T, Patience);
 
         Task<bool> Holds(Func<bool> condition) => host.WaitForAsync(condition, Patience);
 
         /// <summary>How many printed lines start with line.</summary>
         int Printed(string line) => Regex.Matches(screen.ToString(), "^" + Regex.Escape(line), RegexOptions.Multiline).Count;
 
-        Task<bool> Toast(string message, int times = 1) => Holds(() => Printed("[toast] " + message + Environment.NewLine) >= times);
-
-        async Task Do(params string[] commands)
-        {
-            foreach (string command in commands)
-                await host.ExecuteAsync(command);
-        }
-
-        /// <summary>The shown page's element of that x:Name; read it on the Loop.</summary>
-        T Named<T>(string name) => (T)host.ShownPage.FindByName(name);
-
-        Task<T> Read<T>(Func<T> read) => host.Loop.InvokeAsync(read);
+        /// <summary>Like the shared Toast, but counts only toasts that start a printed line.</summary>
+        new Task<bool> Toast(string message, int times = 1) => Holds(() => Printed("[toast] " + message + Environment.NewLine) >= times);
 
         /// <summary>Calls the web service stand-in directly, beside the app.</summary>
         async Task<JsonNode> Call(string name, object body)

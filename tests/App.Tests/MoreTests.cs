@@ -23,52 +23,23 @@ using Xunit;
 
 namespace App.Tests
 {
-    public sealed class MoreTests : IDisposable
+    public sealed class MoreTests : AppSession
     {
-        static readonly TimeSpan Patience = TimeSpan.FromSeconds(15);
-        readonly string folder = Directory.CreateTempSubdirectory("garvetec-more-").FullName;
-        readonly StringWriter screen = new StringWriter();
-        Backend backend;
-        PhoneHost host;
-
-        public void Dispose()
-        {
-            host?.Dispose();
-            backend?.Dispose();
-            Directory.Delete(folder, true);
-        }
+        public MoreTests() : base("more") { }
 
         /// <summary>Starts the web service on data.json with the pattern's match replaced, then the app, and logs sam in.</summary>
         async Task LogInAsSam(string pattern = "^$", string replacement = "")
         {
-            string data = Path.Combine(folder, "data.json");
-            File.WriteAllText(data, Regex.Replace(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data.json")), pattern, replacement, RegexOptions.Singleline));
-            var port = new TcpListener(IPAddress.Loopback, 0);
-            port.Start();
-            int number = ((IPEndPoint)port.LocalEndpoint).Port;
-            port.Stop();
-            backend = Backend.Start(number, data, TextWriter.Null);
-            host = PhoneHost.Start(backend.BaseAddress, Path.Combine(folder, "app.db3"), TextWriter.Synchronized(screen));
-            Assert.True(await Shows<LoginPage>());
-            await Do("type Username sam", "type Password sam123", "tap Login");
+            StartBackend(DataFile(data => Regex.Replace(data, pattern, replacement, RegexOptions.Singleline)), TextWriter.Null);
+            await StartAtLogin();
+            await LogIn("sam", "sam123");
             Assert.True(await Shows<AllEventsPage>());
         }
 
-        Task<bool> Shows<T>() => host.WaitForAsync(() => host.ShownPage is T, Patience);
-
         Task<bool> Printed(string text) => host.WaitForAsync(() => host.HasPrinted(text), Patience);
-
-        Task<T> Read<T>(Func<T> read) => host.Loop.InvokeAsync(read);
-
-        T Named<T>(string name) => (T)host.ShownPage.FindByName(name);
 
         int Sounds() => Regex.Matches(screen.ToString(), @"\[sound\]").Count;
 
-        async Task Do(params string[] commands)
-        {
-            foreach (string command in commands)
-                await host.ExecuteAsync(command);
-        }
 
         [Fact]
         public async Task NotificationsListTheUsersNotificationsAndAPushPlaysTheSound()

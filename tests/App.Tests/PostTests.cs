@@ -27,47 +27,27 @@ using Xunit;
 
 namespace App.Tests
 {
-    public sealed class PostTests : IDisposable
+    public sealed class PostTests : AppSession
     {
-        static readonly TimeSpan Patience = TimeSpan.FromSeconds(15);
         const string Photo = "iVBORw0KGgoAAAANSUhEUgAAAAgAAAAICAIAAABLbSncAAAAEUlEQVR4nGPQ6LHBihiGlgQAbSE8AfLwIOoAAAAASUVORK5CYII=";
-        readonly string folder = Directory.CreateTempSubdirectory("garvetec-posts-").FullName;
-        readonly StringWriter screen = new StringWriter();
         readonly HttpClient http = new HttpClient();
-        Backend backend;
-        PhoneHost host;
 
-        public void Dispose()
+        public PostTests() : base("posts") { }
+
+        public override void Dispose()
         {
-            host?.Dispose();
-            backend?.Dispose();
+            base.Dispose();
             http.Dispose();
-            Directory.Delete(folder, true);
         }
 
-        /// <summary>Starts the stand-in with data.json, its upload limit replaced when one is given.</summary>
-        void StartBackend(int? uploadLimit = null)
-        {
-            string data = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data.json"));
-            if (uploadLimit != null)
-                data = Regex.Replace(data, "\"upload_limit_bytes\": \\d+", "\"upload_limit_bytes\": " + uploadLimit);
-            string file = Path.Combine(folder, "data.json");
-            File.WriteAllText(file, data);
-            var port = new TcpListener(IPAddress.Loopback, 0);
-            port.Start();
-            int number = ((IPEndPoint)port.LocalEndpoint).Port;
-            port.Stop();
-            backend = Backend.Start(number, file, TextWriter.Null);
-        }
-
-        /// <summary>Logs userName in and opens the third tab.</summary>
+        /// <summary>Starts the stand-in with data.json, its upload limit replaced when one is given,
+        /// logs userName in and opens the third tab.</summary>
         async Task LogInToTheNewsFeedTab(string userName, int? uploadLimit = null)
         {
-            StartBackend(uploadLimit);
-            host = PhoneHost.Start(backend.BaseAddress, Path.Combine(folder, "app.db3"), TextWriter.Synchronized(screen));
-            Assert.True(await Shows<LoginPage>());
-            await Do("type Username " + userName, "type Password " + userName + "123", "tap Login");
-            Assert.True(await host.WaitForAsync(() => host.App.MainPage is MainPage, Patience));
+            StartBackend(DataFile(uploadLimit == null ? null : (Func<string, string>)(data =>
+                Regex.Replace(data, "\"upload_limit_bytes\": \\d+", "\"upload_limit_bytes\": " + uploadLimit))), TextWriter.Null);
+            await StartAtLogin();
+            await LogIn(userName, userName + "123");
             await Do("tap AllEvents");
             Assert.True(await host.WaitForAsync(() => host.ShownPage is GARVETEC.Views.Posts.AllEvents page && page.allEventsList.Count > 0, Patience));
         }
@@ -81,22 +61,9 @@ namespace App.Tests
             Assert.True(await host.WaitForAsync(() => Named<ListView>("newsFeedListView").ItemsSource != null || Named<Label>("label").IsVisible, Patience));
         }
 
-        Task<bool> Shows<T>() => host.WaitForAsync(() => host.ShownPage is T, Patience);
-
         Task<bool> Printed(string text) => host.WaitForAsync(() => host.HasPrinted(text), Patience);
 
-        Task<bool> Toast(string message, int times = 1) =>
-            host.WaitForAsync(() => Regex.Matches(screen.ToString(), Regex.Escape("[toast] " + message) + "\\r?\\n").Count >= times, Patience);
-
-        T Named<T>(string name) => (T)host.ShownPage.FindByName(name);
-
         Task<List<NewsFeedModel>> Feed() => host.Loop.InvokeAsync(() => (List<NewsFeedModel>)Named<ListView>("newsFeedListView").ItemsSource);
-
-        async Task Do(params string[] commands)
-        {
-            foreach (string command in commands)
-                await host.ExecuteAsync(command);
-        }
 
         /// <summary>The event's posts as the stand-in answers them to the logged-in user.</summary>
         async Task<JsonArray> PostsOnTheServer(int eventId)
