@@ -5,16 +5,11 @@
  */
 using System;
 using System.IO;
-using System.Linq;
-using System.Net;
 using System.Net.Http;
-using System.Net.Sockets;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
-using GarvetecBackend;
 using GARVETEC;
-using GARVETEC.Host;
 using GARVETEC.Models;
 using GARVETEC.Services;
 using GARVETEC.Views.Events;

@@ -3,14 +3,10 @@
  * stand-in host, against the web service stand-in started for each test with its own data file;
  * then the empty states these screens branch on and the screens that nothing opens.
  */
-using System;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
-using GarvetecBackend;
 using GARVETEC.Host;
 using GARVETEC.Models;
 using GARVETEC.Views;
