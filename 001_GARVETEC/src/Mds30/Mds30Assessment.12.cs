@@ -212,7 +212,20 @@ namespace Mds30
         /// </summary>
         private void HandleRugMaxHier(int nRug, string sRug)
         {
-            double nCmiValue = nCmiArray[nRug];
+            OfferRug(nCmiArray[nRug], nRug, sRug, ref nCmiValueMax, ref nCmiValueHier, ref sRugHier, ref nRugHier, ref sRugMax, ref nRugMax);
+        }
+
+        /// <summary>
+        /// HandleRugMaxHier for the _NT results, which are offered no rehab group.
+        /// </summary>
+        private void HandleRugMaxHier_NT(int nRug, string sRug)
+        {
+            OfferRug(nCmiArray[nRug], nRug, sRug, ref nCmiValueMax_NT, ref nCmiValueHier_NT, ref sRugHier_NT, ref nRugHier_NT, ref sRugMax_NT, ref nRugMax_NT);
+        }
+
+        private static void OfferRug(double nCmiValue, int nRug, string sRug, ref double nCmiValueMax, ref double nCmiValueHier,
+            ref string sRugHier, ref int nRugHier, ref string sRugMax, ref int nRugMax)
+        {
             if (nCmiValue > nCmiValueMax)
             {
                 if (nCmiValueMax == -9999)
@@ -224,26 +237,6 @@ namespace Mds30
                 nCmiValueMax = nCmiValue;
                 sRugMax = sRug;
                 nRugMax = nRug;
-            }
-        }
-
-        /// <summary>
-        /// HandleRugMaxHier for the _NT results, which are offered no rehab group.
-        /// </summary>
-        private void HandleRugMaxHier_NT(int nRug, string sRug)
-        {
-            double nCmiValue = nCmiArray[nRug];
-            if (nCmiValue > nCmiValueMax_NT)
-            {
-                if (nCmiValueMax_NT == -9999)
-                {
-                    nCmiValueHier_NT = nCmiValue;
-                    sRugHier_NT = sRug;
-                    nRugHier_NT = nRug;
-                }
-                nCmiValueMax_NT = nCmiValue;
-                sRugMax_NT = sRug;
-                nRugMax_NT = nRug;
             }
         }
     }
