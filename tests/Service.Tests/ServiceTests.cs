@@ -95,13 +95,30 @@ namespace Service.Tests
             {
                 File.WriteAllText(Path.Combine(r.Inbox, "badrec.txt"), Mds20Records.Batch().Replace("\nB0", "\nQ0"));
                 File.WriteAllText(Path.Combine(r.Inbox, "unknown.txt"), "hello, not a batch");
+                File.WriteAllText(Path.Combine(r.Inbox, "onebyte.txt"), "x");
             }))
             {
                 run.WaitForPasses(1);
-                Assert.Equal(new[] { "badrec.txt", "unknown.txt" }, run.InboxFiles());
+                Assert.Equal(new[] { "badrec.txt", "onebyte.txt", "unknown.txt" }, run.InboxFiles());
                 Assert.Contains("Invalid Record Id: [Q0]", run.Log);
                 Assert.Contains("Unknown signature: [he]", run.Log);
+                Assert.Contains("Unknown signature: [x]", run.Log);
                 Assert.DoesNotContain("SendBatch", run.Receiver.Output);
+            }
+        }
+
+        [Fact]
+        public void BatchThatCouldNotBeSentIsLeftInPlaceForTheNextPass()
+        {
+            using (ServiceRun run = Started("1", r =>
+            {
+                File.WriteAllText(Path.Combine(r.Inbox, "batch.txt"), OasisBatch("unsent"));
+                r.Receiver.Dispose();
+            }))
+            {
+                run.WaitForPasses(1);
+                Assert.Equal(new[] { "batch.txt" }, run.InboxFiles());
+                Assert.Contains("Send failed", run.Log);
             }
         }
 

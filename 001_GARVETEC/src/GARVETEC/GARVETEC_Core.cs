@@ -348,10 +348,10 @@ namespace GARVETEC
                                     // Read the file
                                     byte[] BatchData = File.ReadAllBytes(fileList[fileInd].ToString());
 
-                                    // The first two bytes, read as ASCII, form the signature that
-                                    // ProcessFile uses to choose the parser.
+                                    // The first two bytes (one in a one-byte file), read as ASCII,
+                                    // form the signature that ProcessFile uses to choose the parser.
                                     ASCIIEncoding encoding = new ASCIIEncoding();
-                                    string scv = encoding.GetString(BatchData, 0, 2);
+                                    string scv = encoding.GetString(BatchData, 0, Math.Min(2, BatchData.Length));
 
                                     // Only result 0 (parsed) leads to an upload; parse failures
                                     // (1), read errors (2) and unknown signatures (5) leave the
@@ -367,15 +367,15 @@ namespace GARVETEC
                                             // earlier .NNN.peltenex_rejected suffix, and the
                                             // stripped name becomes the base for the rename below.
                                             int resultUpload = UploadFile(ref bFileName, BatchData);
-                                            // Result 5, any other server answer, leaves the file
+                                            // Result 5, any other server answer or a failed send, leaves the file
                                             // as it is, so it is sent again on the next pass; 0, 1
                                             // and 2 rename it.
                                             if (resultUpload < 5)
                                             {
                                                 string extOut = "";
                                                 // 0 maps to .peltenex, 1 (provider not found) to
-                                                // .peltenex_rejected, and 2 (duplicate, or a web
-                                                // exception) to .dup.peltenex.
+                                                // .peltenex_rejected, and 2 (duplicate) to
+                                                // .dup.peltenex.
                                                 switch (resultUpload)
                                                 {
                                                     case 0:
@@ -675,7 +675,7 @@ namespace GARVETEC
         /// Sends the raw bytes with the user ID and a source tag such as
         /// AutoUploader_3.2.2_&lt;machine name&gt;, then maps the server's text answer to a code: 0
         /// uploaded, 1 provider not found, 2 duplicate, 5 anything else. A WebException also
-        /// returns 2.
+        /// returns 5, so the file is sent again on the next pass.
         /// </summary>
         private int UploadFile(ref string fileName, byte[] BatchData)
         {
@@ -708,7 +708,7 @@ namespace GARVETEC
             {
                 LogText(String.Format("   Send failed: {0}", ex.Message.ToString()));
                 LogText(string.Format("Web Exception in batch [{0}]: {1}", fileName, ex.Message.ToString()), EventLogEntryType.Error);
-                return (2);
+                return (5);
             }
 
             // The comparison is exact and case-sensitive; any other text, including an empty

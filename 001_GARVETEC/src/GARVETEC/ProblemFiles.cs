@@ -104,8 +104,8 @@ namespace GARVETEC
                     reader.WhitespaceHandling = WhitespaceHandling.None;
                     reader.DtdProcessing = DtdProcessing.Prohibit;
                     XmlDocument doc = new XmlDocument();
-                    doc.Load(reader);
-                    reader.Close();
+                    try { doc.Load(reader); }
+                    finally { reader.Close(); }
 
                     XmlNodeList xnList = doc.SelectNodes("/Files/File");
                     foreach (XmlNode xn in xnList)
