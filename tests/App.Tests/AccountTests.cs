@@ -1,7 +1,8 @@
 /*
  * The account screens through the stand-in host, against the web service stand-in started for each
  * test with its own data file: log in, register with a photo, forgot password, change password,
- * profile and the side menu's Exit; then the codes these screens branch on.
+ * profile and the side menu's Exit; then the codes these screens branch on, and the message these
+ * screens give when the web service can't be reached or a picked photo is no image.
  */
 using System;
 using System.IO;
@@ -9,6 +10,7 @@ using System.Net.Http;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
+using Acr.UserDialogs;
 using GARVETEC;
 using GARVETEC.Models;
 using GARVETEC.Services;
@@ -219,6 +221,89 @@ namespace App.Tests
             await Do("type oldPassword sam123", "type newPassword n1", "type confirmPassword n1", "tap Save");
 
             Assert.True(await Toast("Un Authorized User"));
+        }
+
+        const string Failed = "Something Went Wrong, Try Again";
+
+        /// <summary>Points the app at a port where no web service answers, or back at the stand-in.</summary>
+        void Online(bool online) => ApiService.BaseAddress = online ? backend.BaseAddress : "http://127.0.0.1:9/";
+
+        /// <summary>Waits for the failure toast to have been shown times times, the loading dialog hidden.</summary>
+        async Task ShowsFailure(int times)
+        {
+            Assert.True(await Toast(Failed, times));
+            Assert.False(((UserDialogs)UserDialogs.Instance).IsLoading);
+        }
+
+        [Fact]
+        public async Task LoginForgotPasswordAndRegisterWithoutTheServiceHideTheLoadingAndSaySo()
+        {
+            await StartAtLogin();
+            Online(false);
+
+            await Do("type Username sam", "type Password sam123", "tap Login");
+            await ShowsFailure(1);
+            await Do("tap Forgot Password?", "type 3 sam@example.com", "tap Send");
+            await ShowsFailure(2);
+            await Do("tap arrow.png", "tap Register", "type Username dana", "type Fullname Dana Fox", "type Faculty Law",
+                "type Email dana@example.com", "type Phone 01000000009", "type Password dana1", "tap Register");
+            await ShowsFailure(3);
+            Assert.IsType<RegisterPage>(await host.Loop.InvokeAsync(() => host.ShownPage));
+        }
+
+        [Fact]
+        public async Task VerifyingTheCodeAndSavingTheNewPasswordWithoutTheServiceHideTheLoadingAndSaySo()
+        {
+            await StartAtLogin();
+            await Do("tap Forgot Password?", "type 3 alex@example.com", "tap Send");
+            Assert.True(await Shows<VerificationPage>());
+            string code = await MailedCode("alex@example.com");
+
+            Online(false);
+            await Do("type code " + code, "tap Verify");
+            await ShowsFailure(1);
+            Online(true);
+            await Do("tap Verify");
+            Assert.True(await Shows<AddNewPasswordPage>());
+            Online(false);
+            await Do("type newPassword fresh1", "type confirmPassword fresh1", "tap Save");
+            await ShowsFailure(2);
+            Assert.IsType<AddNewPasswordPage>(await host.Loop.InvokeAsync(() => host.ShownPage));
+        }
+
+        [Fact]
+        public async Task SavingTheProfileAndChangingThePasswordWithoutTheServiceHideTheLoadingAndSaySo()
+        {
+            await StartAtLogin();
+            await LogIn("sam", "sam123");
+            await Do("tap profileImage");
+            Assert.True(await Shows<ProfilePage>());
+            Online(false);
+
+            await Do("type Phone 01000000077", "tap Save");
+            await ShowsFailure(1);
+            await Do("tap Change Password");
+            Assert.True(await Shows<ChangePasswordPage>());
+            await Do("type oldPassword sam123", "type newPassword next1", "type confirmPassword next1", "tap Save");
+            await ShowsFailure(2);
+        }
+
+        [Fact]
+        public async Task APickedPhotoThatIsNoImageIsRefusedWithoutACrash()
+        {
+            string photo = Path.Combine(folder, "notes.png");
+            File.WriteAllText(photo, "not an image");
+            await StartAtLogin();
+
+            await Do("tap Register", "photo " + photo, "tap Upload Profile Picture");
+            Assert.True(await Toast(Failed));
+            await Do("tap arrow.png");
+            await LogIn("sam", "sam123");
+            await Do("tap profileImage");
+            Assert.True(await Shows<ProfilePage>());
+            await Do("photo " + photo, "tap Upload Profile Picture");
+            Assert.True(await Toast(Failed, 2));
+            Assert.False(host.HasPrinted("[app error]"));
         }
     }
 }

@@ -1,6 +1,6 @@
 /*
  * Builds the five-tab main screen from its XAML, placing the tab bar at the bottom on Android; an
- * exception thrown while loading is caught and not rethrown.
+ * exception thrown while loading is rethrown to the code that creates the page.
  */
 using GARVETEC.Views.Agenda;
 using GARVETEC.Views.Events;
@@ -24,6 +24,7 @@ namespace GARVETEC
             catch (System.Exception ex)
             {
                 string msg = ex.Message;
+                throw;
             }
         }       
 	}

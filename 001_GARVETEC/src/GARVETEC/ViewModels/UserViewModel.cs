@@ -3,8 +3,8 @@
  * and invoke the three commands. Each command checks its input locally, then checks connectivity,
  * posts to the web service and reports the outcome with an alert. A successful login stores the
  * returned UserModel in SQLite, which is where change-password and the other view models read the
- * token from. Each flow ends its success path by replacing Application.Current.MainPage, and
- * exceptions are swallowed by empty catches.
+ * token from. Each flow ends its success path by replacing Application.Current.MainPage; an
+ * exception, a null response among them, hides the loading dialog and shows a failure alert.
  */
 using GARVETEC.Models;
 using GARVETEC.Services;
@@ -111,7 +111,8 @@ namespace GARVETEC.ViewModels
             }
             catch (Exception ex)
             {
-
+                UserDialogs.Instance.HideLoading();
+                DependencyService.Get<ShowMessage>().LongAlert("Something Went Wrong, Try Again");
             }
         }
         async void Login(object obj)
@@ -171,7 +172,7 @@ namespace GARVETEC.ViewModels
                             {
                                 // If the drop or the first insert throws, the insert is tried once
                                 // more, and the exception text read into x is not used. If this
-                                // second insert also throws, the outer catch swallows it and the
+                                // second insert also throws, the outer catch reports it and the
                                 // page does not change.
                                 SqliteService.Insert<UserModel>(ref userModel);
 
@@ -214,7 +215,8 @@ namespace GARVETEC.ViewModels
             }
             catch (Exception ex)
             {
-
+                UserDialogs.Instance.HideLoading();
+                DependencyService.Get<ShowMessage>().LongAlert("Something Went Wrong, Try Again");
             }
         }
 
@@ -281,7 +283,8 @@ namespace GARVETEC.ViewModels
             }
             catch
             {
-
+                UserDialogs.Instance.HideLoading();
+                DependencyService.Get<ShowMessage>().LongAlert("Something Went Wrong, Try Again");
             }
         }
 

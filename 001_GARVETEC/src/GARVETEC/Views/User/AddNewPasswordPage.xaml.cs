@@ -4,6 +4,7 @@ using GARVETEC.Renders;
 using GARVETEC.Services;
 using Acr.UserDialogs;
 using Plugin.Connectivity;
+using Plugin.FirebasePushNotification.Abstractions;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
 using Xamarin.Forms.Xaml;
@@ -28,16 +29,24 @@ namespace GARVETEC.Views.User
             {
                 base.OnAppearing();
                 //Notification
-                Plugin.FirebasePushNotification.CrossFirebasePushNotification.Current.OnNotificationReceived += (s, p) =>
-                {
-                    DependencyService.Get<ISound>().MakeSound();
-                };
+                Plugin.FirebasePushNotification.CrossFirebasePushNotification.Current.OnNotificationReceived += OnNotificationReceived;
 
             }
             catch (Exception ex)
             {
                 throw;
             }
+        }
+
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            Plugin.FirebasePushNotification.CrossFirebasePushNotification.Current.OnNotificationReceived -= OnNotificationReceived;
+        }
+
+        void OnNotificationReceived(object s, FirebasePushNotificationDataEventArgs p)
+        {
+            DependencyService.Get<ISound>().MakeSound();
         }
         /// <summary>
         /// Password Show 1
@@ -129,7 +138,8 @@ namespace GARVETEC.Views.User
             }
             catch (Exception ex)
             {
-
+                UserDialogs.Instance.HideLoading();
+                DependencyService.Get<ShowMessage>().LongAlert("Something Went Wrong, Try Again");
             }
         }
     }

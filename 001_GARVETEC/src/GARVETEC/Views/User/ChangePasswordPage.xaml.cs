@@ -29,16 +29,23 @@ namespace GARVETEC.Views.User
             try
             {
                 base.OnAppearing();
-                CrossFirebasePushNotification.Current.OnNotificationReceived += (s, p) =>
-                {
-                    DependencyService.Get<ISound>().MakeSound();
-
-                };
+                CrossFirebasePushNotification.Current.OnNotificationReceived += OnNotificationReceived;
             }
             catch (Exception exc)
             {
                 throw;
             }
+        }
+
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            CrossFirebasePushNotification.Current.OnNotificationReceived -= OnNotificationReceived;
+        }
+
+        void OnNotificationReceived(object s, FirebasePushNotificationDataEventArgs p)
+        {
+            DependencyService.Get<ISound>().MakeSound();
         }
 
         void TapGestureRecognizer_Tapped(object sender, EventArgs e)

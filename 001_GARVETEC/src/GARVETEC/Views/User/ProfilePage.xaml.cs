@@ -3,6 +3,7 @@ using GARVETEC.Services;
 using Acr.UserDialogs;
 using Plugin.Connectivity;
 using Plugin.FirebasePushNotification;
+using Plugin.FirebasePushNotification.Abstractions;
 using Plugin.Media.Abstractions;
 using Plugin.Permissions;
 using Plugin.Permissions.Abstractions;
@@ -29,10 +30,7 @@ namespace GARVETEC.Views.User
                 try
                 {
                     base.OnAppearing();
-                    CrossFirebasePushNotification.Current.OnNotificationReceived += (s, p) =>
-                    {
-                        DependencyService.Get<ISound>().MakeSound();
-                    };
+                    CrossFirebasePushNotification.Current.OnNotificationReceived += OnNotificationReceived;
                     if (await CrossPermissions.Current.CheckPermissionStatusAsync(Permission.Photos) != PermissionStatus.Granted)
                     {
                         await CrossPermissions.Current.ShouldShowRequestPermissionRationaleAsync(Permission.Photos);
@@ -76,6 +74,18 @@ namespace GARVETEC.Views.User
                 profileImage.Source = "user.png";
             }
         }
+
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            CrossFirebasePushNotification.Current.OnNotificationReceived -= OnNotificationReceived;
+        }
+
+        void OnNotificationReceived(object s, FirebasePushNotificationDataEventArgs p)
+        {
+            DependencyService.Get<ISound>().MakeSound();
+        }
+
         private async void GoBack(object sender, System.EventArgs e)
         {
             try
@@ -139,7 +149,11 @@ namespace GARVETEC.Views.User
                     DependencyService.Get<ShowMessage>().LongAlert("Enter Your Credentials");
                 }
             }
-            catch { }
+            catch
+            {
+                UserDialogs.Instance.HideLoading();
+                DependencyService.Get<ShowMessage>().LongAlert("Something Went Wrong, Try Again");
+            }
         }
 
         private async void OpenGalleryClicked(object sender, EventArgs e)
@@ -154,9 +168,14 @@ namespace GARVETEC.Views.User
                 {
                     return;
                 }
-                Stream stream = image.GetStream();
-                byte[] bitmapData = new byte[stream.Length];
-                stream.Read(bitmapData, 0, (int)stream.Length);
+                byte[] bitmapData;
+                using (image)
+                using (Stream stream = image.GetStream())
+                {
+                    var memory = new MemoryStream();
+                    stream.CopyTo(memory);
+                    bitmapData = memory.ToArray();
+                }
                 bitmapData = DependencyService.Get<GARVETEC.Services.ICopmressImage>().ResizeImage(bitmapData, 100f, 100f);
                 string byteArray = Convert.ToBase64String(bitmapData);
                 ImageBase64 = byteArray;
@@ -168,7 +187,7 @@ namespace GARVETEC.Views.User
             catch (Exception ex)
             {
                 Console.WriteLine(ex);
-                throw;
+                DependencyService.Get<ShowMessage>().LongAlert("Something Went Wrong, Try Again");
             }
         }
     }

@@ -162,7 +162,8 @@ namespace GARVETEC.Views.User
             }
             catch(Exception ex)
             {
-
+                UserDialogs.Instance.HideLoading();
+                DependencyService.Get<ShowMessage>().LongAlert("Something Went Wrong, Try Again");
             }
            
         }
@@ -194,9 +195,14 @@ namespace GARVETEC.Views.User
                 if (file == null)
                     return;
 
-                var Mystream = file.GetStream();
-                byte[] filebytearray = new byte[Mystream.Length];
-                Mystream.Read(filebytearray, 0, (int)Mystream.Length);
+                byte[] filebytearray;
+                using (file)
+                using (var Mystream = file.GetStream())
+                {
+                    var memory = new MemoryStream();
+                    Mystream.CopyTo(memory);
+                    filebytearray = memory.ToArray();
+                }
                 filebytearray = DependencyService.Get<ICopmressImage>().ResizeImage(filebytearray, 100, 100);
                 profileImage.Source = ImageSource.FromStream(() =>
                 {
@@ -208,7 +214,7 @@ namespace GARVETEC.Views.User
             catch (Exception ex)
             {
                 Console.WriteLine(ex);
-                throw;
+                DependencyService.Get<ShowMessage>().LongAlert("Something Went Wrong, Try Again");
             }
         }
         async void OpenGalleryClicked(object sender, System.EventArgs e)
@@ -221,9 +227,14 @@ namespace GARVETEC.Views.User
                 if (file == null)
                     return;
 
-                var Mystream = file.GetStream();
-                byte[] filebytearray = new byte[Mystream.Length];
-                Mystream.Read(filebytearray, 0, (int)Mystream.Length);
+                byte[] filebytearray;
+                using (file)
+                using (var Mystream = file.GetStream())
+                {
+                    var memory = new MemoryStream();
+                    Mystream.CopyTo(memory);
+                    filebytearray = memory.ToArray();
+                }
                 filebytearray = DependencyService.Get<ICopmressImage>().ResizeImage(filebytearray, 100, 100);
                 String imageBase64 = System.Convert.ToBase64String(filebytearray);
                 ImageBase64 = imageBase64;
@@ -237,7 +248,7 @@ namespace GARVETEC.Views.User
             catch (Exception ex)
             {
                 Console.WriteLine(ex);
-                throw;
+                DependencyService.Get<ShowMessage>().LongAlert("Something Went Wrong, Try Again");
             }
 
         }

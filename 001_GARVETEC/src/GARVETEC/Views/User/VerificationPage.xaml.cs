@@ -63,6 +63,8 @@ namespace GARVETEC.Views.User
             }
             catch
             {
+                Acr.UserDialogs.UserDialogs.Instance.HideLoading();
+                DependencyService.Get<ShowMessage>().LongAlert("Something Went Wrong, Try Again");
             }
 
         }
