@@ -2,7 +2,8 @@
  * The event screens through the stand-in host, against the web service stand-in started for each
  * test: the event list with its pins, search and refresh, the event details with their speakers
  * and sessions, reserving and cancelling a session from the details and from the agenda, and the
- * agenda's lists; then the codes the details page branches on (0, 20, 21, 22, 23).
+ * agenda's lists; then the codes the details page branches on (0, 20, 21, 22, 23), requests that
+ * fail once the stand-in has stopped, the notification sound and today's sessions.
  */
 using System;
 using System.Collections.Generic;
@@ -14,12 +15,14 @@ using System.Text.Json;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
+using Acr.UserDialogs;
 using GARVETEC;
 using GARVETEC.Models;
 using GARVETEC.Renders;
 using GARVETEC.Services;
 using GARVETEC.Views.Events;
 using GARVETEC.Views.User;
+using Rg.Plugins.Popup.Services;
 using SlideOverKit;
 using Xamarin.Forms;
 using Xamarin.Forms.Maps;
@@ -277,6 +280,111 @@ namespace App.Tests
             });
             await TapEvent("Engineering Week");
             Assert.True(await Shows<LoginPage>());
+        }
+
+        /// <summary>Waits for the failure alert, the times-th one, with the loading dialog hidden and no error reaching the host.</summary>
+        async Task SaysSomethingWentWrong(int times = 1)
+        {
+            Assert.True(await Toast("Something Went Wrong, Try Again", times));
+            Assert.False(((UserDialogs)UserDialogs.Instance).IsLoading);
+            Assert.False(host.HasPrinted("[app error]"));
+        }
+
+        [Fact]
+        public async Task WithTheServiceGoneTheAgendaReservationAndTheDetailsSaySo()
+        {
+            await StartAs("sam", "sam123");
+            await Do("tap AllAgendaPage");
+            Assert.True(await Holds(() => Named<View>("AllAgendaContent").IsVisible));
+            backend.Dispose();
+
+            await Do("tap white_circle.png");
+            await SaysSomethingWentWrong();
+            await Do("tap Show Details");
+            Assert.True(await Shows<Event_DetailsPage>());
+            await SaysSomethingWentWrong(2);
+        }
+
+        [Fact]
+        public async Task WithTheServiceGoneASessionReservationAndAPromoCodeSaySo()
+        {
+            await StartAs("sam", "sam123");
+            await OpenEvent("Engineering Week");
+            Assert.True(await Holds(() => Named<StackLayout>("ContentStacklayout").IsVisible));
+            await Do("tap downarrow.png", "tap downarrow.png");
+            backend.Dispose();
+
+            await Do("tap white_circle.png");
+            await SaysSomethingWentWrong();
+            await Read(() => PopupNavigation.Instance.PushAsync(new SessionPromCodePage(1)));
+            Assert.True(await Shows<SessionPromCodePage>());
+            await Do("type promoCode WEEK-2035", "tap Send");
+            await SaysSomethingWentWrong(2);
+        }
+
+        [Fact]
+        public async Task WithTheServiceGoneTheDetailsPromoCodeSaysSo()
+        {
+            await StartAs("sam", "sam123");
+            await OpenEvent("Science Fair");
+            Assert.True(await Holds(() => Named<Entry>("code").IsVisible));
+            backend.Dispose();
+
+            await Do("type code FAIR-2035-B", "tap Send");
+            await SaysSomethingWentWrong();
+        }
+
+        [Fact]
+        public async Task WithTheServiceGoneALikeSaysSo()
+        {
+            await StartAs("sam", "sam123");
+            await Do("tap AllEvents");
+            Assert.True(await Holds(() => host.ShownPage is GARVETEC.Views.Posts.AllEvents page && page.allEventsList.Count > 0));
+            await Do("tap Engineering Week");
+            Assert.True(await Shows<GARVETEC.Views.Posts.NewFeedPage>());
+            Assert.True(await Holds(() => Named<ListView>("newsFeedListView").ItemsSource != null));
+            backend.Dispose();
+
+            await Do("tap 6");
+            await SaysSomethingWentWrong();
+        }
+
+        [Fact]
+        public async Task APushPlaysTheSoundAsOftenAfterTheTabsAppearedAgain()
+        {
+            await StartAs("sam", "sam123");
+            Func<Task<int>> sounds = async () =>
+            {
+                int before = Printed("[sound]");
+                await Do("push news");
+                return Printed("[sound]") - before;
+            };
+            int once = await sounds();
+
+            await Do("tap AllAgendaPage", "tap AllEvents", "tap AllEventsPage", "tap AllAgendaPage", "tap AllEvents", "tap AllEventsPage");
+            Assert.Equal(once, await sounds());
+        }
+
+        [Fact]
+        public async Task TheAgendaListsTodaysSessions()
+        {
+            string today = DateTime.Now.ToString("yyyy-MM-dd");
+            await StartAs("sam", "sam123", data =>
+            {
+                data["events"][0]["sessions"][0]["start"] = today + " 09:00:00";
+                data["events"][0]["sessions"][0]["end"] = today + " 10:30:00";
+            });
+            string[] titles = { "Opening Talk", "Robot Building Workshop", "Project Tour" };
+            Func<string[]> listed = () => ((IEnumerable<AgendaSession>)Named<ListView>("allAgendaListView").ItemsSource).Select(s => s.title).ToArray();
+
+            await Do("tap AllAgendaPage");
+            Assert.True(await Holds(() => Named<View>("AllAgendaContent").IsVisible));
+            Assert.Equal(titles, await Read(listed));
+            await Do("tap My Agenda");
+            Assert.True(await Holds(() => Named<Label>("label").IsVisible));
+            await Do("tap All Agenda");
+            Assert.True(await Holds(() => Named<View>("AllAgendaContent").IsVisible));
+            Assert.Equal(titles, await Read(listed));
         }
     }
 }

@@ -51,7 +51,7 @@ namespace App.Tests
                 await Read(() => ((System.Collections.IEnumerable)Named<ListView>("notificationList").ItemsSource).Cast<NotificationModel>().Select(n => n.time + " " + n.msg).ToArray()));
             Assert.False(await Read(() => Named<Label>("notificationLabel").IsVisible));
             await Do("push second");
-            Assert.True(await host.WaitForAsync(() => Sounds() > 2 * before, Patience));
+            Assert.True(await host.WaitForAsync(() => Sounds() == 2 * before, Patience));
         }
 
         [Fact]

@@ -41,48 +41,56 @@ namespace GARVETEC.ViewModels
         /// </summary>
         private async void GoingSession(object obj)
         {
-            AgendaSession session = (AgendaSession)obj;
-            if (CrossConnectivity.Current.IsConnected)
+            try
             {
-                ApiService apiService = new ApiService();
-                UserModel userModel = SqliteService.GetOneObject<UserModel>();
-                GoingSessionModel model = new GoingSessionModel
+                AgendaSession session = (AgendaSession)obj;
+                if (CrossConnectivity.Current.IsConnected)
                 {
-                    token = userModel.token,
-                    session_id = session.id + "",
-
-                };
-
-                // The loading dialog is hidden as soon as the call returns, before the result code
-                // is read, so every outcome below runs without it.
-                UserDialogs.Instance.ShowLoading("Please Wait ...");
-
-
-                GoingSessionResponse loginResponse = await apiService.GetOneWithPost<GoingSessionResponse, GoingSessionModel>(model, "webservice", "going_notgoing_session.php");
-
-                UserDialogs.Instance.HideLoading();
-
-                // Code 0 is success and code 20 gets the authorization alert; any other code ends
-                // with no message.
-                if (loginResponse.code == 0)
-                {
-                    if (loginResponse.action_result.Equals("going"))
+                    ApiService apiService = new ApiService();
+                    UserModel userModel = SqliteService.GetOneObject<UserModel>();
+                    GoingSessionModel model = new GoingSessionModel
                     {
-                        DependencyService.Get<ShowMessage>().ShortAlert("Reserved Successfully");
+                        token = userModel.token,
+                        session_id = session.id + "",
+
+                    };
+
+                    // The loading dialog is hidden as soon as the call returns, before the result code
+                    // is read, so every outcome below runs without it.
+                    UserDialogs.Instance.ShowLoading("Please Wait ...");
+
+
+                    GoingSessionResponse loginResponse = await apiService.GetOneWithPost<GoingSessionResponse, GoingSessionModel>(model, "webservice", "going_notgoing_session.php");
+
+                    UserDialogs.Instance.HideLoading();
+
+                    // Code 0 is success and code 20 gets the authorization alert; any other code ends
+                    // with no message.
+                    if (loginResponse.code == 0)
+                    {
+                        if (loginResponse.action_result.Equals("going"))
+                        {
+                            DependencyService.Get<ShowMessage>().ShortAlert("Reserved Successfully");
+                        }
+                        else if (loginResponse.action_result.Equals("notgoing"))
+                        {
+                            DependencyService.Get<ShowMessage>().ShortAlert("Cancelled Successfully");
+                        }
                     }
-                    else if (loginResponse.action_result.Equals("notgoing"))
+                    else if (loginResponse.code == 20)
                     {
-                        DependencyService.Get<ShowMessage>().ShortAlert("Cancelled Successfully");
+                        DependencyService.Get<ShowMessage>().ShortAlert("An Authorized User");
                     }
                 }
-                else if (loginResponse.code == 20)
+                else
                 {
-                    DependencyService.Get<ShowMessage>().ShortAlert("An Authorized User");
+                    DependencyService.Get<ShowMessage>().ShortAlert("Check Internet Connection");
                 }
             }
-            else
+            catch (Exception)
             {
-                DependencyService.Get<ShowMessage>().ShortAlert("Check Internet Connection");
+                UserDialogs.Instance.HideLoading();
+                DependencyService.Get<ShowMessage>().LongAlert("Something Went Wrong, Try Again");
             }
         }
 
@@ -91,13 +99,13 @@ namespace GARVETEC.ViewModels
             try
             {
                 // A parameter that is not an AgendaSession, or an event_id that int.Parse cannot
-                // read, lands in the empty catch, and no page opens.
+                // read, lands in the catch, and no page opens; the user is told so.
                 AgendaSession agendaSession = (AgendaSession)obj;
                 await Navigation.PushModalAsync(new Event_DetailsPage(int.Parse(agendaSession.event_id)));
             }
             catch (Exception ex)
             {
-
+                DependencyService.Get<ShowMessage>().LongAlert("Something Went Wrong, Try Again");
             }
         }
 

@@ -87,17 +87,61 @@ namespace GARVETEC.ViewModels
 
         async void GoingSession(object obj)
         {
-            Session session = (Session)obj;
-            if (CrossConnectivity.Current.IsConnected)
+            try
             {
-              
-                // For a session whose type is "paid", the request goes out only when
-                // payment_status is non-zero; with 0, nothing is sent and no message appears.
-                // Every other type goes straight to the same request in the else branch.
-                if (session.type.Equals("paid"))
+                Session session = (Session)obj;
+                if (CrossConnectivity.Current.IsConnected)
                 {
-                    if (session.payment_status != 0)
+              
+                    // For a session whose type is "paid", the request goes out only when
+                    // payment_status is non-zero; with 0, nothing is sent and no message appears.
+                    // Every other type goes straight to the same request in the else branch.
+                    if (session.type.Equals("paid"))
                     {
+                        if (session.payment_status != 0)
+                        {
+                            ApiService apiService = new ApiService();
+                            UserModel userModel = SqliteService.GetOneObject<UserModel>();
+                            GoingSessionModel model = new GoingSessionModel
+                            {
+                                token = userModel.token,
+                                session_id = session.id + "",
+
+                            };
+
+                            // The dialog is hidden before the result is inspected, so none of the
+                            // alerts below are covered by it.
+                            UserDialogs.Instance.ShowLoading("Please Wait ...");
+
+
+                            GoingSessionResponse loginResponse = await apiService.GetOneWithPost<GoingSessionResponse, GoingSessionModel>(model, "webservice", "going_notgoing_session.php");
+
+                            UserDialogs.Instance.HideLoading();
+
+                            if (loginResponse.code == 0)
+                            {
+                                // The request holds no wanted state, only the session id. "going"
+                                // therefore means the server reserved the seat, and "notgoing" means
+                                // it cancelled an existing reservation.
+                                if (loginResponse.action_result.Equals("going"))
+                                {
+                                    DependencyService.Get<ShowMessage>().ShortAlert("Reserved Successfully");
+                                }
+                                else if (loginResponse.action_result.Equals("notgoing"))
+                                {
+                                    DependencyService.Get<ShowMessage>().ShortAlert("Cancelled Successfully");
+                                }
+                            }
+                            else if (loginResponse.code == 20)
+                            {
+                                DependencyService.Get<ShowMessage>().ShortAlert("An Authorized User");
+                            }
+                        }
+                    }
+                    else
+                    {
+                        // The same toggle request is sent as in the paid branch, with no payment
+                        // check.
                         ApiService apiService = new ApiService();
                         UserModel userModel = SqliteService.GetOneObject<UserModel>();
                         GoingSessionModel model = new GoingSessionModel
@@ -107,8 +151,6 @@ namespace GARVETEC.ViewModels
 
                         };
 
-                        // The dialog is hidden before the result is inspected, so none of the
-                        // alerts below are covered by it.
                         UserDialogs.Instance.ShowLoading("Please Wait ...");
 
 
@@ -118,9 +160,6 @@ namespace GARVETEC.ViewModels
 
                         if (loginResponse.code == 0)
                         {
-                            // The request holds no wanted state, only the session id. "going"
-                            // therefore means the server reserved the seat, and "notgoing" means
-                            // it cancelled an existing reservation.
                             if (loginResponse.action_result.Equals("going"))
                             {
                                 DependencyService.Get<ShowMessage>().ShortAlert("Reserved Successfully");
@@ -135,48 +174,17 @@ namespace GARVETEC.ViewModels
                             DependencyService.Get<ShowMessage>().ShortAlert("An Authorized User");
                         }
                     }
+
                 }
                 else
                 {
-                    // The same toggle request is sent as in the paid branch, with no payment
-                    // check.
-                    ApiService apiService = new ApiService();
-                    UserModel userModel = SqliteService.GetOneObject<UserModel>();
-                    GoingSessionModel model = new GoingSessionModel
-                    {
-                        token = userModel.token,
-                        session_id = session.id + "",
-
-                    };
-
-                    UserDialogs.Instance.ShowLoading("Please Wait ...");
-
-
-                    GoingSessionResponse loginResponse = await apiService.GetOneWithPost<GoingSessionResponse, GoingSessionModel>(model, "webservice", "going_notgoing_session.php");
-
-                    UserDialogs.Instance.HideLoading();
-
-                    if (loginResponse.code == 0)
-                    {
-                        if (loginResponse.action_result.Equals("going"))
-                        {
-                            DependencyService.Get<ShowMessage>().ShortAlert("Reserved Successfully");
-                        }
-                        else if (loginResponse.action_result.Equals("notgoing"))
-                        {
-                            DependencyService.Get<ShowMessage>().ShortAlert("Cancelled Successfully");
-                        }
-                    }
-                    else if (loginResponse.code == 20)
-                    {
-                        DependencyService.Get<ShowMessage>().ShortAlert("An Authorized User");
-                    }
+                    DependencyService.Get<ShowMessage>().ShortAlert("Check Internet Connection");
                 }
-
             }
-            else
+            catch (Exception)
             {
-                DependencyService.Get<ShowMessage>().ShortAlert("Check Internet Connection");
+                UserDialogs.Instance.HideLoading();
+                DependencyService.Get<ShowMessage>().LongAlert("Something Went Wrong, Try Again");
             }
         }
 
@@ -260,9 +268,8 @@ namespace GARVETEC.ViewModels
             }
             catch (Exception ex)
             {
-                // Unlike the other handlers, this catch rethrows, so an exception from the like
-                // request is not hidden here.
-                throw;
+                // An exception from the like request, or a null response, is reported here.
+                DependencyService.Get<ShowMessage>().LongAlert("Something Went Wrong, Try Again");
             }
         }
 

@@ -10,6 +10,7 @@ using SQLite;
 using System.Net.Http;
 using Acr.UserDialogs;
 using Plugin.FirebasePushNotification;
+using Plugin.FirebasePushNotification.Abstractions;
 
 namespace GARVETEC.Views.Agenda
 {
@@ -36,15 +37,17 @@ namespace GARVETEC.Views.Agenda
             }
         }
 
+        void OnNotificationReceived(object s, FirebasePushNotificationDataEventArgs p)
+        {
+            DependencyService.Get<ISound>().MakeSound();
+        }
+
         protected override async void OnAppearing()
         {
             try
             {
                 base.OnAppearing();
-                CrossFirebasePushNotification.Current.OnNotificationReceived += (s, p) =>
-                {
-                    DependencyService.Get<ISound>().MakeSound();
-                };
+                CrossFirebasePushNotification.Current.OnNotificationReceived += OnNotificationReceived;
                 myAgendaButton.TextColor = Color.FromHex("#1D2D52");
                 myAgendaButton.BackgroundColor = Color.White;
                 myAgendaButton.BorderColor = Color.FromHex("#1D2D52");
@@ -67,7 +70,7 @@ namespace GARVETEC.Views.Agenda
                         try
                         {
                             agenda.Day = DateTime.ParseExact(agenda.day, "yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
-                            if (agenda.Day > DateTime.Now)
+                            if (agenda.Day >= DateTime.Today)
                             {
                                 allowedSessions.Add(agenda);
                             }
@@ -136,7 +139,7 @@ namespace GARVETEC.Views.Agenda
                         try
                         {
                             agenda.Day = DateTime.ParseExact(agenda.day, "yyyy-MM-dd", System.Globalization.CultureInfo.InvariantCulture);
-                            if (agenda.Day > DateTime.Now)
+                            if (agenda.Day >= DateTime.Today)
                             {
                                 allowedSessions.Add(agenda);
                             }
@@ -251,6 +254,7 @@ namespace GARVETEC.Views.Agenda
             try
             {
                 base.OnDisappearing();
+                CrossFirebasePushNotification.Current.OnNotificationReceived -= OnNotificationReceived;
                 HideMenu();
             }
             catch (Exception exe) { }

@@ -15,6 +15,7 @@ using FFImageLoading.Transformations;
 
 using Plugin.Connectivity;
 using Plugin.FirebasePushNotification;
+using Plugin.FirebasePushNotification.Abstractions;
 using Plugin.Permissions;
 using Plugin.Permissions.Abstractions;
 
@@ -79,6 +80,11 @@ namespace GARVETEC.Views.Events
             }
 
         }
+        void OnNotificationReceived(object s, FirebasePushNotificationDataEventArgs p)
+        {
+            DependencyService.Get<ISound>().MakeSound();
+        }
+
         protected override async void OnAppearing()
         {
             try
@@ -86,10 +92,7 @@ namespace GARVETEC.Views.Events
                 base.OnAppearing();
                 try
                 {
-                    CrossFirebasePushNotification.Current.OnNotificationReceived += (s, p) =>
-                    {
-                        DependencyService.Get<ISound>().MakeSound();
-                    };
+                    CrossFirebasePushNotification.Current.OnNotificationReceived += OnNotificationReceived;
                     var user = SqliteService.GetOneObject<UserModel>();
                     if (!string.IsNullOrEmpty(user.img))
                     {
@@ -133,6 +136,8 @@ namespace GARVETEC.Views.Events
                     catch (Exception ex)
                     {
                         var msg = ex.Message;
+                        UserDialogs.Instance.HideLoading();
+                        DependencyService.Get<ShowMessage>().LongAlert("Something Went Wrong, Try Again");
                     }
                     RenderView();
                 }
@@ -179,7 +184,7 @@ namespace GARVETEC.Views.Events
             }
             catch
             {
-
+                this.EventListView.IsRefreshing = false;
             }
         }
 
@@ -211,6 +216,7 @@ namespace GARVETEC.Views.Events
             try
             {
                 base.OnDisappearing();
+                CrossFirebasePushNotification.Current.OnNotificationReceived -= OnNotificationReceived;
                 this.HideMenu();
             }
             catch (Exception ex)

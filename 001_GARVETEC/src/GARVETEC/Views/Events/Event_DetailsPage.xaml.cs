@@ -9,6 +9,7 @@ using GARVETEC.Views.User;
 using Acr.UserDialogs;
 using Xamarin.Forms.Maps;
 using Plugin.FirebasePushNotification;
+using Plugin.FirebasePushNotification.Abstractions;
 
 namespace GARVETEC.Views.Events
 {
@@ -27,15 +28,17 @@ namespace GARVETEC.Views.Events
             }
             catch { }
         }
+        void OnNotificationReceived(object s, FirebasePushNotificationDataEventArgs p)
+        {
+            DependencyService.Get<ISound>().MakeSound();
+        }
+
         protected override async void OnAppearing()
         {
             try
             {
                 base.OnAppearing();
-                CrossFirebasePushNotification.Current.OnNotificationReceived += (s, p) =>
-                {
-                    DependencyService.Get<ISound>().MakeSound();
-                };
+                CrossFirebasePushNotification.Current.OnNotificationReceived += OnNotificationReceived;
                 if (CrossConnectivity.Current.IsConnected)
                 {
                     UserDialogs.Instance.ShowLoading("Please Wait ...");
@@ -74,6 +77,7 @@ namespace GARVETEC.Views.Events
                             Type = PinType.Place,
                         };
                         map.IsVisible = true;
+                        map.Pins.Clear();
                         map.Pins.Add(pin);
                         map.MoveToRegion(MapSpan.FromCenterAndRadius(
                                            new Position(EventDetails.data.lat, EventDetails.data.lon), Distance.FromMeters(50)));
@@ -114,9 +118,16 @@ namespace GARVETEC.Views.Events
             }
             catch
             {
-
+                UserDialogs.Instance.HideLoading();
+                DependencyService.Get<ShowMessage>().LongAlert("Something Went Wrong, Try Again");
             }
 
+        }
+
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            CrossFirebasePushNotification.Current.OnNotificationReceived -= OnNotificationReceived;
         }
 
         private void GoBack(object sender, EventArgs e)
@@ -228,7 +239,11 @@ namespace GARVETEC.Views.Events
                                     DependencyService.Get<ShowMessage>().ShortAlert(" Check Internet Connection");
                                 }
                             }
-                            catch { }
+                            catch
+                            {
+                                UserDialogs.Instance.HideLoading();
+                                DependencyService.Get<ShowMessage>().LongAlert("Something Went Wrong, Try Again");
+                            }
                         }
                         else if (response.code == 23)
                         {
@@ -249,7 +264,11 @@ namespace GARVETEC.Views.Events
                     DependencyService.Get<ShowMessage>().ShortAlert("Enter Code Please");
                 }
             }
-            catch { }
+            catch
+            {
+                UserDialogs.Instance.HideLoading();
+                DependencyService.Get<ShowMessage>().LongAlert("Something Went Wrong, Try Again");
+            }
 
         }
 

@@ -4,6 +4,7 @@ using GARVETEC.ViewModels;
 using FFImageLoading.Transformations;
 using Plugin.Connectivity;
 using Plugin.FirebasePushNotification;
+using Plugin.FirebasePushNotification.Abstractions;
 using Rg.Plugins.Popup.Services;
 using System;
 using System.Collections.Generic;
@@ -32,15 +33,17 @@ namespace GARVETEC.Views.Events
             }
         }
 
+        void OnNotificationReceived(object s, FirebasePushNotificationDataEventArgs p)
+        {
+            DependencyService.Get<ISound>().MakeSound();
+        }
+
         protected override void OnAppearing()
         {
             try
             {
                 base.OnAppearing();
-                CrossFirebasePushNotification.Current.OnNotificationReceived += delegate
-                {
-                    DependencyService.Get<ISound>().MakeSound();
-                };
+                CrossFirebasePushNotification.Current.OnNotificationReceived += OnNotificationReceived;
                 if (ImagesList != null && ImagesList.Count > 0)
                 {
                     AllImages.IsVisible = true;
@@ -59,6 +62,11 @@ namespace GARVETEC.Views.Events
             {
 
             }
+        }
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            CrossFirebasePushNotification.Current.OnNotificationReceived -= OnNotificationReceived;
         }
         private async void HideStack(object sender, EventArgs e)
         {

@@ -3,6 +3,7 @@ using GARVETEC.Services;
 using GARVETEC.ViewModels;
 using Plugin.Connectivity;
 using Plugin.FirebasePushNotification;
+using Plugin.FirebasePushNotification.Abstractions;
 using Rg.Plugins.Popup.Services;
 using System;
 using System.Net.Http;
@@ -21,15 +22,17 @@ namespace GARVETEC.Views.Events
             InitializeComponent();
         }
 
+        void OnNotificationReceived(object s, FirebasePushNotificationDataEventArgs p)
+        {
+            DependencyService.Get<ISound>().MakeSound();
+        }
+
         protected override void OnAppearing()
         {
             try
             {
                 base.OnAppearing();
-                CrossFirebasePushNotification.Current.OnNotificationReceived += delegate
-                {
-                    DependencyService.Get<ISound>().MakeSound();
-                };
+                CrossFirebasePushNotification.Current.OnNotificationReceived += OnNotificationReceived;
 
             }
             catch (Exception )
@@ -37,6 +40,12 @@ namespace GARVETEC.Views.Events
 
                 throw;
             }
+        }
+
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            CrossFirebasePushNotification.Current.OnNotificationReceived -= OnNotificationReceived;
         }
         private async void SendPromoCode(object sender, EventArgs e)
         {
@@ -113,8 +122,8 @@ namespace GARVETEC.Views.Events
             }
             catch (Exception)
             {
-
-
+                Acr.UserDialogs.UserDialogs.Instance.HideLoading();
+                DependencyService.Get<ShowMessage>().LongAlert("Something Went Wrong, Try Again");
             }
         }
         private async void HideStack(object sender, EventArgs e)

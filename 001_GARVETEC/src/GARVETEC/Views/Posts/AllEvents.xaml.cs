@@ -8,6 +8,7 @@ using GARVETEC.Views.User;
 using Acr.UserDialogs;
 using Plugin.Connectivity;
 using Plugin.FirebasePushNotification;
+using Plugin.FirebasePushNotification.Abstractions;
 using GARVETEC.Services;
 using SlideOverKit;
 using GARVETEC.Models;
@@ -55,6 +56,11 @@ namespace GARVETEC.Views.Posts
             }
         }
 
+        void OnNotificationReceived(object s, FirebasePushNotificationDataEventArgs p)
+        {
+            DependencyService.Get<ISound>().MakeSound();
+        }
+
         protected async override void OnAppearing()
         {
             try
@@ -63,10 +69,7 @@ namespace GARVETEC.Views.Posts
                 try
                 {
 
-                    CrossFirebasePushNotification.Current.OnNotificationReceived += (s, p) =>
-                    {
-                        DependencyService.Get<ISound>().MakeSound();
-                    };
+                    CrossFirebasePushNotification.Current.OnNotificationReceived += OnNotificationReceived;
                     var userInfo = SqliteService.GetOneObject<UserModel>();
                     if (!string.IsNullOrEmpty(userInfo.img))
                     {
@@ -172,6 +175,7 @@ namespace GARVETEC.Views.Posts
             try
             {
                 base.OnDisappearing();
+                CrossFirebasePushNotification.Current.OnNotificationReceived -= OnNotificationReceived;
                 this.HideMenu();
             }
             catch (Exception)
