@@ -1,5 +1,6 @@
 // MDS 3.0 parsing as GARVETEC_Core calls it: Mds30Batch.Parse for a zip of assessment XML files,
-// Mds30Batch.ParseSingleAssessment for one assessment XML.
+// Mds30Batch.ParseSingleAssessment for one assessment XML; the fixed-width text file, the
+// start-of-therapy reset of the classifier and the assessment lookup against the SQL Server stand-in.
 using System;
 using System.IO;
 using System.Xml;
@@ -103,6 +104,53 @@ namespace Service.Tests
             }
 
             Assert.Throws<XmlException>(() => new Mds30Batch().Parse(path));
+        }
+
+        [Fact]
+        public void WriteTextCutsAValueToItsFieldLength()
+        {
+            // A0500A is 12 characters wide, followed by A0500B (1) and A0500C (18).
+            Mds30Assessment a = new Mds30Assessment { A0500A = "BARTHOLOMEWJOHN", A0500C = "DOE" };
+            string path = Path.Combine(dir, "one.txt");
+
+            a.WriteText(path);
+
+            Mds30Assessment read = new Mds30Assessment();
+            read.ReadTextBuffer(File.ReadAllText(path));
+            Assert.Equal(new[] { "BARTHOLOMEWJ", null, "DOE" }, new[] { read.A0500A, read.A0500B, read.A0500C });
+        }
+
+        [Fact]
+        public void StartOfTherapyResetToAaaResetsTheIndexValuesToo()
+        {
+            // Start of therapy (A0310C 1) without therapy gives PA1, no rehab group: all four go back to AAA.
+            Mds30Assessment a = new Mds30Assessment { A0310A = "01", A0310B = "99", A0310C = "1", A0310D = "0" };
+            a.CalcRug("F03");
+            Assert.Equal(new object[] { "AAA", 0.0, "AAA", 0.0, "AAA", 0.0, "AAA", 0.0 },
+                new object[] { a.sRugHier, a.nCmiValueHier, a.sRugMax, a.nCmiValueMax, a.sRugHier_NT, a.nCmiValueHier_NT, a.sRugMax_NT, a.nCmiValueMax_NT });
+
+            // A rehab group with A0310A 99 and A0310B 07 keeps it and sends only the _NT results back to AAA.
+            Mds30Assessment b = new Mds30Assessment { A0310A = "99", A0310B = "07", A0310C = "1", A0310D = "0" };
+            for (int i = 0; i < LibraryReportTests.DependentWithTherapy.Length; i += 2)
+                typeof(Mds30Assessment).GetField(LibraryReportTests.DependentWithTherapy[i]).SetValue(b, LibraryReportTests.DependentWithTherapy[i + 1]);
+            b.CalcRug("F03");
+            Assert.StartsWith("R", b.sRugHier);
+            Assert.Equal(new object[] { "AAA", 0.0, "AAA", 0.0 }, new object[] { b.sRugHier_NT, b.nCmiValueHier_NT, b.sRugMax_NT, b.nCmiValueMax_NT });
+        }
+    }
+
+    [Collection(StandInCollection.Name)]
+    public class Mds30LookupTests
+    {
+        [Fact]
+        public void AssessmentLookupReturnsWhetherARecordWasFound()
+        {
+            Mds30Batch batch = new Mds30Batch { ConnectionString = DatabaseTests.ConnectionString };
+            batch.ParseSingleAssessment(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Samples", "mds30-assessment.xml"));
+            batch.ReceiveBatch(null);
+
+            Assert.True(new Mds30Assessment { ConnectionString = DatabaseTests.ConnectionString }.GetByUID(batch.Assessments[0].UID, null));
+            Assert.False(new Mds30Assessment { ConnectionString = DatabaseTests.ConnectionString }.GetByUID(999999, null));
         }
     }
 }

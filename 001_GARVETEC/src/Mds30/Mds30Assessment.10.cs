@@ -15,9 +15,9 @@ namespace Mds30 {
             if (value == null) { return; }
             UTF8Encoding encoding = new UTF8Encoding();
             Byte[] tempBuffer = encoding.GetBytes(value);
-            // Positions are one-based, so start 1 writes at index 0; all encoded bytes are copied,
-            // and multi-byte characters take more than one byte.
-            Buffer.BlockCopy(tempBuffer, 0, buffer, start - 1, tempBuffer.Length);
+            // Positions are one-based, so start 1 writes at index 0; at most len encoded bytes are
+            // copied, and multi-byte characters take more than one byte.
+            Buffer.BlockCopy(tempBuffer, 0, buffer, start - 1, Math.Min(tempBuffer.Length, len));
         }
         #endregion methods
     }

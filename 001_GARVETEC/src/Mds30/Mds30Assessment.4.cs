@@ -13,7 +13,7 @@ namespace Mds30
         ///// </summary>
         ///// <param name="AssessmentUID"></param>
         ///// <param name="UserUID"></param>
-        ///// <returns>bool</returns>
+        ///// <returns>bool: false when no record matched</returns>
         public bool GetByUID(int AssessmentUID, int? UserUID)
         {
             SqlConnection sqlconn = new SqlConnection(this.ConnectionString);
@@ -30,6 +30,7 @@ namespace Mds30
                 sqlcomm.Parameters["@AssessmentUID"].Value = AssessmentUID;
 
                 SqlDataReader dr = sqlcomm.ExecuteReader();
+                bool found = dr.HasRows;
                 try
                 {
                     if (dr.HasRows == true)
@@ -928,7 +929,7 @@ namespace Mds30
 
                 dr.Close();
                 sqlconn.Close();
-                return true;
+                return found;
             }
             catch (Exception exc)
             {

@@ -1550,27 +1550,33 @@ namespace Mds30
             }
 
             // On a start-of-therapy assessment (code 1 or 3), a result that is not a rehab group
-            // is discarded, all results go back to "AAA" / 72, and iError is set to 5.
+            // is discarded, all results go back to "AAA" / 72 with index 0, and iError is set to 5.
             if ((A0310C == "1") || (A0310C == "3"))
             {
                 if (sRugMax.Substring(0, 1) != "R")
                 {
                     sRugHier = "AAA";
                     nRugHier = 72;
+                    nCmiValueHier = 0.0;
                     sRugMax = "AAA";
                     nRugMax = 72;
+                    nCmiValueMax = 0.0;
                     sRugHier_NT = "AAA";
                     nRugHier_NT = 72;
+                    nCmiValueHier_NT = 0.0;
                     sRugMax_NT = "AAA";
                     nRugMax_NT = 72;
+                    nCmiValueMax_NT = 0.0;
                     iError = 5;
                 }
                 else if ((A0310A == "99") && ((A0310B == "99") || (A0310B == "07")) && A0310D != "1")
                 {
                     sRugHier_NT = "AAA";
                     nRugHier_NT = 72;
+                    nCmiValueHier_NT = 0.0;
                     sRugMax_NT = "AAA";
                     nRugMax_NT = 72;
+                    nCmiValueMax_NT = 0.0;
                 }
             }
 
