@@ -256,9 +256,10 @@ namespace Mds30
 
             try
             {
-                double n_speech_indiv = System.Convert.ToDouble(O0400A1);
-                double n_speech_conc = System.Convert.ToDouble(O0400A2);
-                double n_speech_co = System.Convert.ToDouble(O0400A3);
+                double.TryParse(O0400A1, out double n_speech_indiv);
+                double.TryParse(O0400A2, out double n_speech_conc);
+                double.TryParse(O0400A3, out double n_speech_co);
+                // A dashed or blank item counts 0 minutes here too, as in the total above.
                 // When co-treatment minutes exceed 25% of the total under MCARE, the total is
                 // rebuilt without them and scaled by 1.33. Using the figures above, 200/550 is
                 // about 0.36, so the total becomes (300 + 50) × 1.33 = 465.5.
@@ -287,9 +288,9 @@ namespace Mds30
 
             try
             {
-                double n_ot_indiv = System.Convert.ToDouble(O0400B1);
-                double n_ot_conc = System.Convert.ToDouble(O0400B2);
-                double n_ot_co = System.Convert.ToDouble(O0400B3);
+                double.TryParse(O0400B1, out double n_ot_indiv);
+                double.TryParse(O0400B2, out double n_ot_conc);
+                double.TryParse(O0400B3, out double n_ot_co);
                 if ((sRehabType == "MCARE") && (n_tot_ot_min > 0) && ((n_ot_co / n_tot_ot_min) > .25))
                 {
                     n_tot_ot_min = ((n_ot_indiv + (n_ot_conc / 2)) * 1.33);
@@ -315,9 +316,9 @@ namespace Mds30
 
             try
             {
-                double n_pt_indiv = System.Convert.ToDouble(O0400C1);
-                double n_pt_conc = System.Convert.ToDouble(O0400C2);
-                double n_pt_co = System.Convert.ToDouble(O0400C3);
+                double.TryParse(O0400C1, out double n_pt_indiv);
+                double.TryParse(O0400C2, out double n_pt_conc);
+                double.TryParse(O0400C3, out double n_pt_co);
                 if ((sRehabType == "MCARE") && (n_tot_pt_min > 0) && ((n_pt_co / n_tot_pt_min) > .25))
                 {
                     n_tot_pt_min = ((n_pt_indiv + (n_pt_conc / 2)) * 1.33);

@@ -90,7 +90,7 @@ namespace Mds30
 
         /// <summary>
         /// Treats UploadData as a zip archive and builds one assessment per file entry. Any failure
-        /// inside the entry loop is rethrown after the temp zip is closed and deleted. An archive
+        /// inside the entry loop is rethrown after the temp xml and zip files are deleted. An archive
         /// with no file entries leaves Assessments empty, so the Assessments[0] reads below throw
         /// ArgumentOutOfRangeException.
         /// </summary>
@@ -145,7 +145,17 @@ namespace Mds30
 
                     //Extract data to temp xml file
                     var tempStream = System.IO.File.OpenWrite(tempAssessmentXml);
-                    entry.Extract(tempStream);
+                    try
+                    {
+                        entry.Extract(tempStream);
+                    }
+                    catch
+                    {
+                        // A failed extraction closes and deletes its temp xml file before the rethrow.
+                        tempStream.Close();
+                        System.IO.File.Delete(tempAssessmentXml);
+                        throw;
+                    }
                     // The write stream has to be closed before Parse opens the same path, so the
                     // extracted bytes are flushed and the file is not locked.
                     tempStream.Close();
@@ -162,7 +172,16 @@ namespace Mds30
                     this.LogMessage("MDS30Batch: Parsing XML file");
 
                     //Parse assessment (which will store temp xml in assessment's UploadData field)
-                    assessment.Parse();
+                    try
+                    {
+                        assessment.Parse();
+                    }
+                    catch
+                    {
+                        // A failed parse deletes its temp xml file before the rethrow.
+                        System.IO.File.Delete(tempAssessmentXml);
+                        throw;
+                    }
 
                     this.LogMessage("MDS30Batch: Adding assessment to list");
 
@@ -271,7 +290,16 @@ namespace Mds30
             this.LogMessage("MDS30Batch: Parsing XML file");
 
             //Parse assessment (which will store temp xml in assessment's UploadData field)
-            assessment.Parse();
+            try
+            {
+                assessment.Parse();
+            }
+            catch
+            {
+                // A failed parse deletes its temp xml file before the rethrow.
+                System.IO.File.Delete(tempAssessmentXml);
+                throw;
+            }
 
             this.LogMessage("MDS30Batch: Adding assessment to list");
 
