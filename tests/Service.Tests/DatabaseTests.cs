@@ -252,7 +252,7 @@ namespace Service.Tests
             Assert.Null(new PELTENEX.Mds.Assessment(ConnName, 999999, null).UID);
 
             Mds30Batch mds30 = new Mds30Batch { ConnectionString = ConnectionString };
-            Assert.True(mds30.GetByUID(999999, null));
+            Assert.False(mds30.GetByUID(999999, null));
             Assert.Equal(0, mds30.UID);
             Mds30Assessment assessment = new Mds30Assessment { ConnectionString = ConnectionString };
             assessment.GetByUID(999999, null);

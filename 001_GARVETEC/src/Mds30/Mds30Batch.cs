@@ -434,13 +434,14 @@ namespace Mds30
         }
 
 		/// <summary>
-		/// Loads one batch row into this object. Assessments are not loaded, and the reader and
-		/// connection are closed on both success and failure.
+		/// Loads one batch row into this object and returns false when none matched. Assessments
+		/// are not loaded, and the reader and connection are closed on both success and failure.
 		/// </summary>
 		public bool GetByUID(int BatchUID, int? UserUID)
 		{
 			SqlConnection cn = new SqlConnection(this.ConnectionString);
 			cn.Open();
+			bool found = false;
 
 			try
 			{
@@ -455,12 +456,12 @@ namespace Mds30
 				cm.Parameters["@BatchUID"].Value = BatchUID;
 
 				SqlDataReader rd = cm.ExecuteReader();
+				found = rd.HasRows;
 
 				try
 				{
 					// When no row matches, every field keeps its previous value and the method
-					// still returns true, so the caller cannot detect a missing batch from the
-					// result.
+					// returns false.
 					if (rd.HasRows == true)
 					{
 						rd.Read();
@@ -526,7 +527,7 @@ namespace Mds30
 				throw errExp;
 			}            
 
-			return true;
+			return found;
 		}
 
 		/// <summary>
