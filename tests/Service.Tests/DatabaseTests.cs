@@ -148,6 +148,14 @@ namespace Service.Tests
         }
 
         [Fact]
+        public void OasisFederalIdThatFillsItsColumnIsReadBack()
+        {
+            string error = "", text = Sample("oasis-batch.txt");
+            PELTENEX.Oasis.Batch sent = ReceiveOasis("A13370019999" + text.Substring(12), ref error);
+            Assert.Equal("3370019999", new PELTENEX.Oasis.Batch(ConnName, sent.UID.Value, null).Header.FED_ID);
+        }
+
+        [Fact]
         public void Mds30BatchIsReceivedAndReadBackByUid()
         {
             string zip = Mds30Files.WriteZip(Path.Combine(dir, "batch.zip"), "DOE", "ROE");

@@ -104,6 +104,15 @@ namespace Service.Tests
         }
 
         [Fact]
+        public void Mds20MinutesPerDayCheckPassesZeroDaysWithoutMinutes()
+        {
+            PELTENEX.Mds.Assessment assessment = new PELTENEX.Mds.Assessment(ConnName, Mds20Records.Record(null));
+            Assert.True(assessment.MinutesPerDayValidate("0", ""));
+            Assert.True(assessment.MinutesPerDayValidate("0", "50"));
+            Assert.False(assessment.MinutesPerDayValidate("3", "4400"));
+        }
+
+        [Fact]
         public void OasisReportsAreReadByUid()
         {
             PELTENEX.Oasis.InitialFeedback initial = new PELTENEX.Oasis.InitialFeedback(ConnName, 1, null);

@@ -67,5 +67,30 @@ namespace Service.Tests
             Assert.False(ParseOasis(text.Replace("Z1000004", "B1000004"), out error, out count, out _));
             Assert.Equal("Missing Trailer", error);
         }
+
+        [Fact]
+        public void EmptyOrHeaderOnlyBatchesAreRejected()
+        {
+            string mdsHeader = Mds20Records.Batch().Substring(0, Mds20Records.HeaderLength + 2);
+            string oasisHeader = ServiceTests.OasisBatch("header").Substring(0, 586);
+            foreach (string text in new[] { "", " \r\n ", mdsHeader })
+            {
+                Assert.False(ParseMds(text, out string error, out int count, out _));
+                Assert.Equal(text == mdsHeader ? "Missing Trailer" : "Missing Header", error);
+            }
+            foreach (string text in new[] { "", " \r\n ", oasisHeader })
+            {
+                Assert.False(ParseOasis(text, out string error, out int count, out _));
+                Assert.Equal(text == oasisHeader ? "Missing Trailer" : "Missing Header", error);
+            }
+        }
+
+        [Fact]
+        public void OasisHeaderKeepsAFederalIdThatFillsItsColumn()
+        {
+            string text = ServiceTests.OasisBatch("fed");
+            Assert.True(ParseOasis("A13370011234" + text.Substring(12), out string error, out int count, out PELTENEX.Oasis.Batch batch));
+            Assert.Equal("3370011234", batch.Header.FED_ID);
+        }
     }
 }

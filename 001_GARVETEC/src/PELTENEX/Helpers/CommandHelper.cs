@@ -54,15 +54,17 @@ namespace PELTENEX.Helpers
             }
             catch (SqlException e)
             {
+                CleanupCmd(cmd);
                 throw new Exception(e.Message);
             }
             catch (Exception ex)
             {
+                CleanupCmd(cmd);
                 throw new Exception(ex.Message);
             }
 
-            // The connection and command are disposed after the return value is read, so cmd
-            // cannot be run again after this call.
+            // The connection and command are disposed after the return value is read (or before
+            // the rethrow of a failure), so cmd cannot be run again after this call.
             int Result = (int)cmd.Parameters["@Result"].Value;
 
             cmd.Connection.Close();

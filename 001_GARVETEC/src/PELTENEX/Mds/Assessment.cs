@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 using PELTENEX.Helpers;
 
@@ -13,8 +14,10 @@ namespace PELTENEX.Mds
                 else
                 {
                     DateTime? rdate = null;
+                    DateTime parsed;
 
-                    rdate = DateTime.Parse(A3a.Substring(4, 2) + "/" + A3a.Substring(6, 2) + "/" + A3a.Substring(0, 4));
+                    // A3a is yyyyMMdd; text that is no such date gives null.
+                    if (DateTime.TryParseExact(A3a, "yyyyMMdd", CultureInfo.InvariantCulture, DateTimeStyles.None, out parsed)) rdate = parsed;
                     return rdate;
                 }
             }

@@ -34,16 +34,19 @@ namespace PELTENEX.Mds {
       ParameterHelper.ParmInt32(cmd,"@BatchUID", batchUID);
       DataReaderHelper dr = new DataReaderHelper(cmd);
 
-      if (dr.DataReader.HasRows) {
-        while (dr.DataReader.Read()) {
-          int? uid = dr.GetInt32("UID");
-          // Each assessment is loaded by UID in its own round trip, one per row.
-          Assessment assessment = new Assessment(ch.ConnectionStringName, (int)uid, userUID);
-          Add(assessment);
+      try {
+        if (dr.DataReader.HasRows) {
+          while (dr.DataReader.Read()) {
+            int? uid = dr.GetInt32("UID");
+            // Each assessment is loaded by UID in its own round trip, one per row.
+            Assessment assessment = new Assessment(ch.ConnectionStringName, (int)uid, userUID);
+            Add(assessment);
+          }
         }
+      } finally {
+        dr.DataReader.Close();
+        ch.CleanupCmd(cmd);
       }
-      dr.DataReader.Close();
-      ch.CleanupCmd(cmd);
       return Count;
     }
 

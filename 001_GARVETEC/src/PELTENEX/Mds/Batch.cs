@@ -44,9 +44,9 @@ namespace PELTENEX.Mds
         }
         
         /// <summary>
-        /// Returns false with errorMessage set on the first bad record id. Assessments parsed
-        /// before that point stay in Assessments. recordCount is set only when the trailer is
-        /// reached.
+        /// Returns false with errorMessage set on the first bad record id, and for an upload with
+        /// no header or no trailer line. Assessments parsed before that point stay in Assessments.
+        /// recordCount is set only when the trailer is reached.
         /// </summary>
         public bool Parse(string batchData, ref string errorMessage, ref int recordCount)
         {
@@ -64,10 +64,17 @@ namespace PELTENEX.Mds
             // BatchSeq is 1-based and counts only assessment records. In a file of header, two
             // assessments and trailer, the assessments get 1 and 2.
             int seq = 1;
+            // An empty upload has no header, and a single line can at most be a header without a
+            // trailer.
+            if (lines.Length < 2)
+            {
+                errorMessage = lines.Length == 0 ? "Missing Header" : "Missing Trailer";
+                return false;
+            }
 
             for (int i = 0; i < lines.Length; i++)
             {
-                string recordId = lines[i].Substring(0, 2);
+                string recordId = lines[i].Substring(0, Math.Min(2, lines[i].Length));
                 // Position decides the record kind: index 0 must be the header and the last index
                 // must be the trailer. Any other line is an assessment.
                 if (i == 0)
@@ -282,9 +289,9 @@ namespace PELTENEX.Mds
             ParameterHelper.ParmVarChar(cmd,    "@UploadFilename",  this.UploadFilename, 256);
             ParameterHelper.ParmInt32(cmd,      "@UploadRecords",   this.UploadRecords);
             System.Text.ASCIIEncoding enc = new System.Text.ASCIIEncoding();
-            // BatchData must be set before Save; the ASCII conversion is the same as in
-            // ReceiveBatch.
-            ParameterHelper.ParmVarBinary(cmd,  "@UploadData",      enc.GetBytes(this.BatchData));
+            // The ASCII conversion is the same as in ReceiveBatch; a batch without stored upload
+            // data saves NULL.
+            ParameterHelper.ParmVarBinary(cmd,  "@UploadData",      this.BatchData == null ? null : enc.GetBytes(this.BatchData));
             cmd.ExecuteNonQuery();
             // Only an insert returns a new key through the output @UID. An update keeps the
             // existing UID.
@@ -374,7 +381,7 @@ namespace PELTENEX.Mds
             // The .TrimEnd method does not take a string as the parameter, so have to convert it into
             // char []. Yuck.
             //
-            if (batchData.Substring(batchData.Length - 1, 1) == "\x1A")
+            if (batchData.EndsWith("\x1A", StringComparison.Ordinal))
             {
                 // TrimEnd removes every trailing Ctrl-Z, not just the last one.
                 batchData = batchData.TrimEnd("\x1A".ToCharArray());

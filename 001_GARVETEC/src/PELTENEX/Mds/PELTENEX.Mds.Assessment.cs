@@ -21,39 +21,43 @@ namespace PELTENEX.Mds
 
 			bool retVal = true;
 
-			if (dr.DataReader.HasRows)
+			try
 			{
-				while (dr.DataReader.Read())
-				{			
-					// Each rule's Code column becomes the body of a method compiled at run time;
-					// it must return a non-empty string to signal failure, otherwise execution
-					// falls through to the trailing return of an empty string.
-					string validation = "public string Validate(Assessment a) { " + dr.GetString("Code") + " return \"\"; }";
+				if (dr.DataReader.HasRows)
+				{
+					while (dr.DataReader.Read())
+					{			
+						// Each rule's Code column becomes the body of a method compiled at run time;
+						// it must return a non-empty string to signal failure, otherwise execution
+						// falls through to the trailing return of an empty string.
+						string validation = "public string Validate(Assessment a) { " + dr.GetString("Code") + " return \"\"; }";
 
-					EvaluatorItem[] items = new EvaluatorItem[] {new EvaluatorItem (typeof(string), validation, "Validate")};
-					Evaluator evaluator = new Evaluator(items);
+						EvaluatorItem[] items = new EvaluatorItem[] {new EvaluatorItem (typeof(string), validation, "Validate")};
+						Evaluator evaluator = new Evaluator(items);
 
-					string result = evaluator.Evaluate("Validate", this).ToString();
+						string result = evaluator.Evaluate("Validate", this).ToString();
 
-					// Any non-empty result is stored, cut to 255 characters by the parameter size,
-					// and marks the whole assessment as failed, but the remaining rules still run.
-					if (result != "") 
-					{
-						retVal = false;
+						// Any non-empty result is stored, cut to 255 characters by the parameter size,
+						// and marks the whole assessment as failed, but the remaining rules still run.
+						if (result != "") 
+						{
+							retVal = false;
 
-						SqlCommand cmd2 = ch.SetupStoredProc("_MdsvalidationResults_Insert");
-						ParameterHelper.ParmInt32(cmd2, "@AssessmentUID", this.UID);
-						ParameterHelper.ParmInt32(cmd2, "@RuleUID", dr.GetInt32("UID"));
-						ParameterHelper.ParmVarChar(cmd2, "@FailureDetails", result, 255);
-						ch.ExecNonQuery(cmd2);
-					}					
-				}			
+							SqlCommand cmd2 = ch.SetupStoredProc("_MdsvalidationResults_Insert");
+							ParameterHelper.ParmInt32(cmd2, "@AssessmentUID", this.UID);
+							ParameterHelper.ParmInt32(cmd2, "@RuleUID", dr.GetInt32("UID"));
+							ParameterHelper.ParmVarChar(cmd2, "@FailureDetails", result, 255);
+							ch.ExecNonQuery(cmd2);
+						}					
+					}			
+				}
 			}
-
-			// Reader and command are released only on this path; an exception raised by a rule
-			// skips this cleanup.
-			dr.DataReader.Close();  
-			ch.CleanupCmd(cmd);					
+			finally
+			{
+				// Reader and command are released also when a rule or the result insert throws.
+				dr.DataReader.Close();  
+				ch.CleanupCmd(cmd);
+			}
 			return retVal;
 		}
 
@@ -77,7 +81,8 @@ namespace PELTENEX.Mds
 
 		/// <summary>
 		/// "-" days with "----" minutes is the only accepted skip pair. With 0 days, any
-		/// non-numeric minutes value or a total below 99 passes. Example: 3 days and 4400 minutes
+		/// non-numeric or empty minutes value or a total below 99 passes. Other days or minutes
+		/// that are empty or not digits fail. Example: 3 days and 4400 minutes
 		/// gives 4400/3 = 1466 &gt; 1440 and 45 &lt; 4400, so it fails.
 		/// </summary>
 		public bool MinutesPerDayValidate(string NumberOfDays, string TotalMinutes) 
@@ -88,7 +93,7 @@ namespace PELTENEX.Mds
 			}
 			else if (NumberOfDays == "0")
 			{
-				if (!isNumeric(TotalMinutes))
+				if (TotalMinutes == "" || !isNumeric(TotalMinutes))
 				{
 					return true;
 				}
@@ -101,7 +106,8 @@ namespace PELTENEX.Mds
 					return false;
 				}
 			}
-			else if (NumberOfDays != "-" && NumberOfDays != "0" && TotalMinutes != "----")
+			else if (NumberOfDays != "-" && NumberOfDays != "0" && TotalMinutes != "----"
+				&& NumberOfDays != "" && TotalMinutes != "" && isNumeric(NumberOfDays) && isNumeric(TotalMinutes))
 			{
 				// Integer division truncates, so 4322 minutes over 3 days gives 1440 and passes
 				// this test.
@@ -351,7 +357,7 @@ namespace PELTENEX.Mds
 			{
 				System.DateTime checkDt;
 				string testDt = BaseDate.Substring(4,2)+"/"+BaseDate.Substring(6,2)+"/"+BaseDate.Substring(0,4);
-				DateTime.TryParse(testDt,out checkDt);
+				DateTime.TryParseExact(testDt, "MM/dd/yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out checkDt);
 				// A failed parse leaves MinValue, which is treated as invalid. Dates later than
 				// today, or more than 140 calendar years old, are also rejected.
 				if (checkDt == System.DateTime.MinValue) 

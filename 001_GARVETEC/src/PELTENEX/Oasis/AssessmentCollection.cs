@@ -64,21 +64,27 @@ namespace PELTENEX.Oasis
 
       DataReaderHelper dr = new DataReaderHelper(cmd);
 
-      if (dr.DataReader.HasRows)
+      try
       {
-        while(dr.DataReader.Read())
+        if (dr.DataReader.HasRows)
         {
-          // UID.Value throws if a row's UID comes back null.
-          Nullable<int> UID = dr.GetInt32("UID");
-          // Each item loads itself through its own constructor, so a batch of N rows costs N
-          // further lookups.
-          Assessment item = new Assessment(ch.ConnectionStringName, UID.Value, userUID);
-          this.Add(item);
+          while(dr.DataReader.Read())
+          {
+            // UID.Value throws if a row's UID comes back null.
+            Nullable<int> UID = dr.GetInt32("UID");
+            // Each item loads itself through its own constructor, so a batch of N rows costs N
+            // further lookups.
+            Assessment item = new Assessment(ch.ConnectionStringName, UID.Value, userUID);
+            this.Add(item);
+          }
         }
       }
-      dr.DataReader.Close();
+      finally
+      {
+        dr.DataReader.Close();
 
-      ch.CleanupCmd(cmd);
+        ch.CleanupCmd(cmd);
+      }
 
       // Returns zero for an empty batch.
       return this.Count;

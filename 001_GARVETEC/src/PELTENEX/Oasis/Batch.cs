@@ -33,7 +33,8 @@ namespace PELTENEX.Oasis {
     }
 
     /// <summary>
-    /// Parse returns false with errorMessage set on the first structural problem. Header, Trailer
+    /// Parse returns false with errorMessage set on the first structural problem, including an
+    /// upload with no header or no trailer line. Header, Trailer
     /// and Assessments are replaced as parsing goes, so a failed call leaves partial state behind.
     /// </summary>
     public bool Parse(string batchData, ref string errorMessage, ref int recordCount) {
@@ -48,13 +49,19 @@ namespace PELTENEX.Oasis {
       this.Trailer = new TrailerRecord();
       
       int recSeq = 1;
+      // An empty upload has no header, and a single record can at most be a header without a
+      // trailer.
+      if (recArray.Length < 2) {
+        errorMessage = recArray.Length == 0 ? "Missing Header" : "Missing Trailer";
+        return false;
+      }
       for (int i = 0; i < recArray.Length; i++) {
-        // Every record must be at least two characters long, or Substring throws. Blank lines
-        // never reach this point because ExplodeBatchData drops empty entries.
-        string recId = recArray[i].Substring(0, 2);
+        // A record shorter than two characters gives a shorter id, which no check accepts. Blank
+        // lines never reach this point because ExplodeBatchData drops empty entries.
+        string recId = recArray[i].Substring(0, Math.Min(2, recArray[i].Length));
         
         // The first record must be the A1 header and the last must be the Z1 trailer. A file with
-        // a single record is checked only as a header, so it never fails with "Missing Trailer".
+        // a single record was rejected above, so the two checks never meet on one record.
         if (i == 0) {
           if (recId != "A1") {
             errorMessage = "Missing Header";
@@ -238,9 +245,8 @@ namespace PELTENEX.Oasis {
       ParameterHelper.ParmVarChar(cmd, "@UploadFilename", UploadFilename, 256);
       ParameterHelper.ParmInt32(cmd, "@UploadRecords", UploadRecords);
       System.Text.ASCIIEncoding  encoding = new System.Text.ASCIIEncoding();
-      // BatchData must be non-null here, or GetBytes throws. A batch loaded without upload data
-      // will fail at this point.
-      ParameterHelper.ParmVarBinary(cmd, "@UploadData", encoding.GetBytes(BatchData));
+      // A batch loaded without upload data saves NULL.
+      ParameterHelper.ParmVarBinary(cmd, "@UploadData", BatchData == null ? null : encoding.GetBytes(BatchData));
       cmd.ExecuteNonQuery();
 
       if (this.UID == null)
@@ -272,7 +278,7 @@ namespace PELTENEX.Oasis {
       ParameterHelper.ParmInt32(cmd, "@BatchUID", this.UID);
 
       ParameterHelper.ParmVarChar(cmd, "@HDR_REC_ID", this.Header.REC_ID, 2);
-      ParameterHelper.ParmVarChar(cmd, "@HDR_FED_ID", this.Header.FED_ID, 6);
+      ParameterHelper.ParmVarChar(cmd, "@HDR_FED_ID", this.Header.FED_ID, 10);
       ParameterHelper.ParmVarChar(cmd, "@HDR_ST_ID", this.Header.ST_ID, 15);
       ParameterHelper.ParmVarChar(cmd, "@HDR_HHA_AGENCY_ID", this.Header.HHA_AGENCY_ID, 16);
       ParameterHelper.ParmVarChar(cmd, "@HDR_ACY_NAME", this.Header.ACY_NAME, 30);  

@@ -67,28 +67,35 @@ namespace PELTENEX.Oasis
             SqlCommand command = ch.SetupStoredProc("_OasisFinal_SelectByUID", userUID);
             ParameterHelper.ParmInt32(command, "@ReportUID", targetUID);
 
-            DataReaderHelper dataHelper = new DataReaderHelper(command);
-
-            // When no row matches, only UID is set and the other fields stay null. If several rows
-            // come back, only the first is read.
-            if (dataHelper.DataReader.HasRows)
+            DataReaderHelper dataHelper = null;
+            try
             {
-                dataHelper.DataReader.Read();
+                dataHelper = new DataReaderHelper(command);
 
-                this.BatchUID = dataHelper.GetInt32("BatchUID");
-                this.ReportDateTime = dataHelper.GetDateTime("ReportDateTime");
-                this.Processed = dataHelper.GetInt32("Processed");
-                this.Rejected = dataHelper.GetInt32("Rejected");
-                this.Duplicate = dataHelper.GetInt32("Duplicate");
-                this.O_OO = dataHelper.GetInt32("O_OO");
-                this.WithMessages = dataHelper.GetInt32("WithMessages");
-                this.TotalMessages = dataHelper.GetInt32("TotalMessages");
-                this.ReportData = dataHelper.GetString("ReportData");
+                // When no row matches, only UID is set and the other fields stay null. If several rows
+                // come back, only the first is read.
+                if (dataHelper.DataReader.HasRows)
+                {
+                    dataHelper.DataReader.Read();
+
+                    this.BatchUID = dataHelper.GetInt32("BatchUID");
+                    this.ReportDateTime = dataHelper.GetDateTime("ReportDateTime");
+                    this.Processed = dataHelper.GetInt32("Processed");
+                    this.Rejected = dataHelper.GetInt32("Rejected");
+                    this.Duplicate = dataHelper.GetInt32("Duplicate");
+                    this.O_OO = dataHelper.GetInt32("O_OO");
+                    this.WithMessages = dataHelper.GetInt32("WithMessages");
+                    this.TotalMessages = dataHelper.GetInt32("TotalMessages");
+                    this.ReportData = dataHelper.GetString("ReportData");
+                }
             }
-
-            // The reader is closed before CleanupCmd disposes the connection it reads from.
-            dataHelper.DataReader.Close();
-            ch.CleanupCmd(command);
+            finally
+            {
+                // The reader is closed before CleanupCmd disposes the connection it reads from,
+                // also when the procedure or a column read throws.
+                if (dataHelper != null) dataHelper.DataReader.Close();
+                ch.CleanupCmd(command);
+            }
         }
 
 

@@ -65,9 +65,8 @@ namespace PELTENEX.Oasis
         {
             // Offsets are zero-based and each field starts where the one before ends. For example,
             // ACY_ST at 153 with length 2 takes characters 153 and 154, and ACY_ZIP starts at 155.
-            // Characters 8 to 11, between FED_ID and ST_ID, are never read.
             REC_ID = recText.Substring(0, 2).Trim();
-            FED_ID = recText.Substring(2, 6).Trim();
+            FED_ID = recText.Substring(2, 10).Trim();
             ST_ID = recText.Substring(12, 15).Trim();
             HHA_AGENCY_ID = recText.Substring(27, 16).Trim();
             ACY_NAME = recText.Substring(43, 30).Trim();

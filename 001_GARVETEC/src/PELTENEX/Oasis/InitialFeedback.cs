@@ -54,22 +54,30 @@ namespace PELTENEX.Oasis
 
       SqlCommand cmd = ch.SetupStoredProc("_OasisInitial_SelectByUID", userUID);
       ParameterHelper.ParmInt32(cmd, "@ReportUID", targetUID);
-      DataReaderHelper dr = new DataReaderHelper(cmd);
-      // With no matching row every field stays null from InitNull, so callers cannot tell a
-      // missing report from an empty one.
-      if (dr.DataReader.HasRows)
+      DataReaderHelper dr = null;
+      try
       {
-        // Only the first row is read; any further rows are ignored.
-        dr.DataReader.Read();
+        dr = new DataReaderHelper(cmd);
+        // With no matching row every field stays null from InitNull, so callers cannot tell a
+        // missing report from an empty one.
+        if (dr.DataReader.HasRows)
+        {
+          // Only the first row is read; any further rows are ignored.
+          dr.DataReader.Read();
 
-        BatchUID = dr.GetInt32("BatchUID");
-        SubmissionDateTime = dr.GetDateTime("SubmissionDateTime");
-        Records = dr.GetInt32("Records");
-        ReportData = dr.GetString("ReportData");
+          BatchUID = dr.GetInt32("BatchUID");
+          SubmissionDateTime = dr.GetDateTime("SubmissionDateTime");
+          Records = dr.GetInt32("Records");
+          ReportData = dr.GetString("ReportData");
+        }
       }
-      // The reader is closed before the command is cleaned up.
-      dr.DataReader.Close();
-      ch.CleanupCmd(cmd);
+      finally
+      {
+        // The reader is closed before the command is cleaned up, also when the procedure or a
+        // column read throws.
+        if (dr != null) dr.DataReader.Close();
+        ch.CleanupCmd(cmd);
+      }
     }
 
     #endregion
