@@ -7,6 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Net.Http;
 using System.Text;
 using System.Text.Json.Nodes;
@@ -110,6 +111,58 @@ namespace App.Tests
             Assert.True(await host.WaitForAsync(() => host.ShownPage is NewFeedPage page && page.EventId == 3 && Named<Label>("label").IsVisible, Patience));
             Assert.False(await host.Loop.InvokeAsync(() => Named<ListView>("newsFeedListView").IsVisible));
             Assert.True(await Printed("label label \"No Posts Found\""));
+        }
+
+        [Fact]
+        public async Task ARefreshReadsThePostsImagesAsTheFirstLoadDoes()
+        {
+            await OpenFeed("sam", "Engineering Week");
+            List<NewsFeedModel> first = await Feed();
+
+            await Do("pull newsFeedListView");
+
+            Assert.True(await host.WaitForAsync(() => Named<ListView>("newsFeedListView").ItemsSource != first, Patience));
+            Assert.Equal(new[] { ApiService.ImageUrl + "sam.png |", "default_user.png |" + ApiService.ImageUrl + "post_sample.png" },
+                first.Select(p => p.img + " |" + p.first_image));
+            Assert.Equal(first.Select(p => p.img + " |" + p.first_image), (await Feed()).Select(p => p.img + " |" + p.first_image));
+        }
+
+        [Fact]
+        public async Task AFeedTheServerAnswersWithoutPostsSaysThereAreNoneWithoutACrash()
+        {
+            await LogInToTheNewsFeedTab("sam");
+            backend.Dispose();
+            using var server = new HttpListener();
+            server.Prefixes.Add(backend.BaseAddress);
+            server.Start();
+            _ = Task.Run(async () =>
+            {
+                HttpListenerContext call = await server.GetContextAsync();
+                await call.Response.OutputStream.WriteAsync(Encoding.UTF8.GetBytes("{\"code\":0}"));
+                call.Response.Close();
+            });
+
+            await Do("tap Engineering Week");
+
+            Assert.True(await host.WaitForAsync(() => host.ShownPage is NewFeedPage && Named<Label>("label").IsVisible, Patience));
+            Assert.False(host.HasPrinted("[app error]"));
+        }
+
+        [Fact]
+        public async Task APhotoThatIsNoImageAndAPostThatCantBeSentAreAlertedWithoutACrash()
+        {
+            string photo = Path.Combine(folder, "notes.png");
+            File.WriteAllText(photo, "not an image");
+            await OpenFeed("alex", "Science Fair");
+
+            await Do("tap Write your post", "type postText Our stand", "photo " + photo, "tap add.png");
+            Assert.True(await Toast("Something Went Wrong, Try Again"));
+            backend.Dispose();
+            await Do("tap Send");
+
+            Assert.True(await Toast("Something Went Wrong, Try Again", 2));
+            Assert.False(((Acr.UserDialogs.UserDialogs)Acr.UserDialogs.UserDialogs.Instance).IsLoading);
+            Assert.False(host.HasPrinted("[app error]"));
         }
 
         [Fact]

@@ -3,6 +3,7 @@ using GARVETEC.Services;
 using GARVETEC.ViewModels;
 using FFImageLoading.Forms;
 using Plugin.FirebasePushNotification;
+using Plugin.FirebasePushNotification.Abstractions;
 using Plugin.Media;
 using Plugin.Permissions;
 using Plugin.Permissions.Abstractions;
@@ -30,13 +31,18 @@ namespace GARVETEC.Views.Posts
             try
             {
                 base.OnAppearing();
-                CrossFirebasePushNotification.Current.OnNotificationReceived += (s, p) =>
-                {
-                    var sound = DependencyService.Get<ISound>();
-                    sound.MakeSound();
-                };
+                CrossFirebasePushNotification.Current.OnNotificationReceived += OnNotificationReceived;
             }
             catch (Exception) { throw; }
+        }
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            CrossFirebasePushNotification.Current.OnNotificationReceived -= OnNotificationReceived;
+        }
+        void OnNotificationReceived(object s, FirebasePushNotificationDataEventArgs p)
+        {
+            DependencyService.Get<ISound>().MakeSound();
         }
         private async void SendPost(object sender, EventArgs e)
         {
@@ -87,7 +93,8 @@ namespace GARVETEC.Views.Posts
             }
             catch (Exception ex)
             {
-                DependencyService.Get<ShowMessage>().ShortAlert("Enter comment");
+                Acr.UserDialogs.UserDialogs.Instance.HideLoading();
+                DependencyService.Get<ShowMessage>().LongAlert("Something Went Wrong, Try Again");
             }
         }
         private async void UploadPhotoClicked(object sender, EventArgs e)
@@ -117,9 +124,14 @@ namespace GARVETEC.Views.Posts
                 {
                     return;
                 }
-                Stream stream = file.GetStream();
-                byte[] result = new byte[stream.Length];
-                stream.Read(result, 0, (int)stream.Length);
+                byte[] result;
+                using (file)
+                using (Stream stream = file.GetStream())
+                {
+                    var memory = new MemoryStream();
+                    stream.CopyTo(memory);
+                    result = memory.ToArray();
+                }
                 result = DependencyService.Get<ICopmressImage>().ResizeImage(result, 300, 300);
                 var model = Convert.ToBase64String(result);
                 this.ImageBase64 = model;
@@ -131,7 +143,7 @@ namespace GARVETEC.Views.Posts
             catch (Exception ex)
             {
                 Console.WriteLine(ex);
-                throw;
+                DependencyService.Get<ShowMessage>().LongAlert("Something Went Wrong, Try Again");
             }
         }
 

@@ -11,6 +11,7 @@ using Plugin.Share;
 using Acr.UserDialogs;
 using Plugin.Connectivity;
 using Plugin.FirebasePushNotification;
+using Plugin.FirebasePushNotification.Abstractions;
 
 namespace GARVETEC.Views.Posts
 {
@@ -37,6 +38,15 @@ namespace GARVETEC.Views.Posts
         public string ImageBase64 { get; set; }
         public int EventId { get; set; }
         UserModel loggedUser = new UserModel();
+        void OnNotificationReceived(object s, FirebasePushNotificationDataEventArgs p)
+        {
+            DependencyService.Get<ISound>().MakeSound();
+        }
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            CrossFirebasePushNotification.Current.OnNotificationReceived -= OnNotificationReceived;
+        }
         protected async override void OnAppearing()
         {
             try
@@ -45,7 +55,7 @@ namespace GARVETEC.Views.Posts
 
                 try
                 {
-                    CrossFirebasePushNotification.Current.OnNotificationReceived += (s, p) => { DependencyService.Get<ISound>().MakeSound(); };
+                    CrossFirebasePushNotification.Current.OnNotificationReceived += OnNotificationReceived;
                     UserModel currentUser = SqliteService.GetOneObject<UserModel>();
                     if (!string.IsNullOrEmpty(currentUser.img))
                     { profileImage.Source = ApiService.ImageUrl + currentUser.img; }
@@ -65,7 +75,7 @@ namespace GARVETEC.Views.Posts
                     UserDialogs.Instance.ShowLoading("Please Wait ...");
                     var list = await ((AllEventsViewModel)BindingContext).GetEventPosts(EventId);
                     UserDialogs.Instance.HideLoading();
-                    if (list.Count > 0 && list != null)
+                    if (list != null && list.Count > 0)
                     {
                         newsFeedListView.IsVisible = true;
                         label.IsVisible = false;
@@ -77,6 +87,8 @@ namespace GARVETEC.Views.Posts
                                 item.img = "default_user.png";
 
                             }
+                            if (!string.IsNullOrEmpty(item.first_image))
+                                item.first_image = ApiService.ImageUrl + item.first_image;
                         }
                         newsFeedListView.ItemsSource = list;
                     }
@@ -95,8 +107,8 @@ namespace GARVETEC.Views.Posts
             }
             catch (Exception)
             {
-
-                throw;
+                UserDialogs.Instance.HideLoading();
+                DependencyService.Get<ShowMessage>().LongAlert("Something Went Wrong, Try Again");
             }
 
 
@@ -179,13 +191,17 @@ namespace GARVETEC.Views.Posts
                     newsFeedListView.IsRefreshing = false;
                     foreach (var item in list)
                     {
-                        item.first_image = ApiService.ImageUrl + item.first_image;
+                        if (item.img.Equals("https://uploads.example/admin/uploads/"))
+                            item.img = "default_user.png";
+                        if (!string.IsNullOrEmpty(item.first_image))
+                            item.first_image = ApiService.ImageUrl + item.first_image;
 
                     }
                     UserDialogs.Instance.HideLoading();
                     if (list.Count > 0 && list != null)
                     {
                         newsFeedListView.IsVisible = true;
+                        label.IsVisible = false;
                         newsFeedListView.ItemsSource = list;
                     }
                     else

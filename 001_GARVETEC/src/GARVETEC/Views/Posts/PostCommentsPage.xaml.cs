@@ -5,6 +5,7 @@ using GARVETEC.Services;
 using GARVETEC.ViewModels;
 using Plugin.Connectivity;
 using Plugin.FirebasePushNotification;
+using Plugin.FirebasePushNotification.Abstractions;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -34,13 +35,7 @@ namespace GARVETEC.Views.Posts
         {
             try
             {
-                            CrossFirebasePushNotification.Current.OnNotificationReceived += (s, p) =>
-                {
-                    {
-                        DependencyService.Get<ISound>().MakeSound();
-
-                    }
-                };
+                CrossFirebasePushNotification.Current.OnNotificationReceived += OnNotificationReceived;
 
 
                 if (newsFeedModel.comments != null && newsFeedModel.comments.Count > 0)
@@ -61,6 +56,16 @@ namespace GARVETEC.Views.Posts
              }
         }
 
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            CrossFirebasePushNotification.Current.OnNotificationReceived -= OnNotificationReceived;
+        }
+
+        void OnNotificationReceived(object s, FirebasePushNotificationDataEventArgs p)
+        {
+            DependencyService.Get<ISound>().MakeSound();
+        }
 
 
 
@@ -234,7 +239,10 @@ namespace GARVETEC.Views.Posts
              }
              catch
               {
-                DependencyService.Get<ShowMessage>().ShortAlert("Enter comment");
+                if (string.IsNullOrEmpty(commentText.Text))
+                    DependencyService.Get<ShowMessage>().ShortAlert("Enter comment");
+                else
+                    DependencyService.Get<ShowMessage>().LongAlert("Something Went Wrong, Try Again");
               }
 
         }
