@@ -5,6 +5,7 @@
  */
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using GARVETEC.Host;
@@ -14,6 +15,7 @@ using GARVETEC.Views.Events;
 using GARVETEC.Views.User;
 using SlideOverKit;
 using Xamarin.Forms;
+using Xamarin.Forms.Internals;
 using Xamarin.Forms.Maps;
 using Xunit;
 
@@ -151,6 +153,63 @@ namespace App.Tests
             Assert.True(await Printed("[share] GARVETEC-BRILALIN App https://play.google.com/store/apps/details?id=com.GarvetecBrilalin"));
             await Do("tap Rate App");
             Assert.True(await Printed("[open link] https://play.google.com/store/apps/details?id=com.GarvetecBrilalin"));
+        }
+
+        /// <summary>The host's platform, but reporting iOS as its RuntimePlatform.</summary>
+        public class IosPlatform : DispatchProxy
+        {
+            public IPlatformServices Phone;
+
+            protected override object Invoke(MethodInfo method, object[] args) =>
+                method.Name == "get_RuntimePlatform" ? Device.iOS : method.Invoke(Phone, args);
+        }
+
+        [Fact]
+        public async Task OnIosTheDownloadButtonOpensTheAppsLinkToo()
+        {
+            await LogInAsSam();
+            IPlatformServices phone = Device.PlatformServices;
+            IPlatformServices ios = DispatchProxy.Create<IPlatformServices, IosPlatform>();
+            ((IosPlatform)(object)ios).Phone = phone;
+            Device.PlatformServices = ios;
+            try
+            {
+                await Do("tap MorePage", "tap About Developer");
+                Assert.True(await host.WaitForAsync(() => Named<StackLayout>("stackContents").IsVisible, Patience));
+                await Do("tap Campus Guide");
+                Assert.True(await Shows<AppDetailsPage>());
+                await Do("tap Download App");
+                Assert.True(await Printed("[open link] https://store.example/apps/campus-guide"));
+            }
+            finally
+            {
+                Device.PlatformServices = phone;
+            }
+        }
+
+        /// <summary>How many sounds a push makes on the page that the commands open; then goes back.</summary>
+        async Task<int> SoundsOnAVisit<T>(params string[] open)
+        {
+            await Do(open);
+            Assert.True(await Shows<T>());
+            int before = Sounds();
+            await Do("push news");
+            int heard = Sounds() - before;
+            await Do("back");
+            Assert.True(await host.WaitForAsync(() => !(host.ShownPage is T), Patience));
+            return heard;
+        }
+
+        [Fact]
+        public async Task TheContactAndAppDetailsPagesSoundOncePerPushHoweverOftenTheyAppear()
+        {
+            await LogInAsSam();
+            await Do("tap MorePage");
+
+            Assert.Equal(await SoundsOnAVisit<ContactUsPage>("tap menu.png", "tap Contact Us"), await SoundsOnAVisit<ContactUsPage>("tap menu.png", "tap Contact Us"));
+            await Do("tap About Developer");
+            Assert.True(await host.WaitForAsync(() => Named<StackLayout>("stackContents").IsVisible, Patience));
+            Assert.Equal(await SoundsOnAVisit<AppDetailsPage>("tap Campus Guide"), await SoundsOnAVisit<AppDetailsPage>("tap Campus Guide"));
         }
 
         [Fact]

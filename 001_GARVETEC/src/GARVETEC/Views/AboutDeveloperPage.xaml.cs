@@ -2,8 +2,9 @@
  * Fetches the developer's profile and app list from a web API each time the page appears, then
  * fills the page's named views with the result. OnAppearing awaits GetData, which checks
  * connectivity and wraps the request in a loading dialog. When the device is offline, GetData
- * alerts the user and returns a new model instead. Tapping a listed app pushes its details page
- * modally, and GoBack pops this page.
+ * alerts the user and returns a new model instead; a failed request or a null answer hides the
+ * loading dialog and alerts the user. Tapping a listed app pushes its details page modally, and
+ * GoBack pops this page.
  */
 using GARVETEC.Models;
 using GARVETEC.Services;
@@ -12,6 +13,7 @@ using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Plugin.FirebasePushNotification;
+using Plugin.FirebasePushNotification.Abstractions;
 using System.Net.Http;
 using Newtonsoft.Json;
 using System.Net.Http.Headers;
@@ -35,12 +37,7 @@ namespace GARVETEC.Views
             {
                 base.OnAppearing();
                 //Listen for notification and make sound
-                CrossFirebasePushNotification.Current.OnNotificationReceived += (s, p) =>
-                {
-                    // The sound comes from whichever platform ISound implementation
-                    // DependencyService resolves.
-                    DependencyService.Get<ISound>().MakeSound();
-                };
+                CrossFirebasePushNotification.Current.OnNotificationReceived += OnNotificationReceived;
                 var data = await GetData();
                 // Both parts are required: a profile without apps, or apps without a profile, both
                 // fall through to the empty-state view.
@@ -68,7 +65,20 @@ namespace GARVETEC.Views
             }
             catch (Exception ex)
             {
+                Acr.UserDialogs.UserDialogs.Instance.HideLoading();
+                DependencyService.Get<ShowMessage>().LongAlert("Something Went Wrong, Try Again");
             }
+        }
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            CrossFirebasePushNotification.Current.OnNotificationReceived -= OnNotificationReceived;
+        }
+        void OnNotificationReceived(object s, FirebasePushNotificationDataEventArgs p)
+        {
+            // The sound comes from whichever platform ISound implementation
+            // DependencyService resolves.
+            DependencyService.Get<ISound>().MakeSound();
         }
         public async Task<AppDeveloperModel> GetData()
         {

@@ -1,8 +1,8 @@
 /*
  * Code-behind for the about screen: the constructor sets an AboutUsViewModel as the binding
- * context, and each appearance hooks a sound to incoming push notifications. When connected, it
- * then loads the about text through that view model behind a loading dialog; when offline, it
- * shows an alert. The back arrow's tap handler closes the modal page.
+ * context, and each appearance hooks a sound to incoming push notifications (unhooked when the page
+ * disappears). When connected, it then loads the about text through that view model behind a
+ * loading dialog; when offline, it shows an alert. The back arrow's tap handler closes the modal page.
  */
 using System;
 
@@ -14,6 +14,7 @@ using GARVETEC.Services;
 using Acr.UserDialogs;
 using Plugin.Connectivity;
 using Plugin.FirebasePushNotification;
+using Plugin.FirebasePushNotification.Abstractions;
 
 namespace GARVETEC.Views
 {
@@ -34,10 +35,7 @@ namespace GARVETEC.Views
             {
                 base.OnAppearing();
 
-                CrossFirebasePushNotification.Current.OnNotificationReceived += (s, p) =>
-                {
-                    DependencyService.Get<ISound>().MakeSound();
-                };
+                CrossFirebasePushNotification.Current.OnNotificationReceived += OnNotificationReceived;
 
                 if (CrossConnectivity.Current.IsConnected)
                 {
@@ -65,6 +63,17 @@ namespace GARVETEC.Views
                 // Any failure ends here, so the loading dialog is always dismissed.
                 UserDialogs.Instance.HideLoading();
             }
+        }
+
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            CrossFirebasePushNotification.Current.OnNotificationReceived -= OnNotificationReceived;
+        }
+
+        void OnNotificationReceived(object s, FirebasePushNotificationDataEventArgs p)
+        {
+            DependencyService.Get<ISound>().MakeSound();
         }
 
         private async void GoBack(object sender, EventArgs e)

@@ -5,6 +5,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 using Plugin.FirebasePushNotification;
+using Plugin.FirebasePushNotification.Abstractions;
 using Plugin.Share;
 
 using GARVETEC.Models;
@@ -47,10 +48,7 @@ namespace GARVETEC.Views
             {
                 base.OnAppearing();
 
-                CrossFirebasePushNotification.Current.OnNotificationReceived += (s, p) =>
-                {
-                    DependencyService.Get<ISound>().MakeSound();
-                };
+                CrossFirebasePushNotification.Current.OnNotificationReceived += OnNotificationReceived;
 
                 if (ourWorkModel != null && ourWorkModel.NameEnglish != null && ourWorkModel.DescriptionEnglish != null)
                 {
@@ -69,6 +67,17 @@ namespace GARVETEC.Views
             {
 
             }
+        }
+
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            CrossFirebasePushNotification.Current.OnNotificationReceived -= OnNotificationReceived;
+        }
+
+        void OnNotificationReceived(object s, FirebasePushNotificationDataEventArgs p)
+        {
+            DependencyService.Get<ISound>().MakeSound();
         }
         #endregion
 
@@ -89,9 +98,7 @@ namespace GARVETEC.Views
         {
             try
             {
-                if(Device.RuntimePlatform == "Android"){
-                    url = ourWorkModel.Link;
-                }
+                url = ourWorkModel.Link;
 
                 await CrossShare.Current.OpenBrowser(url);
             }

@@ -1,12 +1,13 @@
 /*
  * Code-behind for a contact page whose XAML lays out contact details and a map named Map. Tapping
  * the back arrow calls GoBack to pop the modal page. Each appearance hooks a sound onto incoming
- * push notifications and recentres the map.
+ * push notifications and recentres the map; the sound is unhooked when the page disappears.
  */
 using GARVETEC.Services;
 using FFImageLoading.Forms;
 using FFImageLoading.Transformations;
 using Plugin.FirebasePushNotification;
+using Plugin.FirebasePushNotification.Abstractions;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Maps;
@@ -40,11 +41,7 @@ namespace GARVETEC.Views
             {
                 base.OnAppearing();
 
-                CrossFirebasePushNotification.Current.OnNotificationReceived += (s, p) =>
-                {
-
-                    DependencyService.Get<ISound>().MakeSound();
-                };
+                CrossFirebasePushNotification.Current.OnNotificationReceived += OnNotificationReceived;
 
                 // Centres on latitude 30.0201635, longitude 31.49963, with a 100-metre radius, so
                 // the map opens zoomed in close to that point.
@@ -58,6 +55,15 @@ namespace GARVETEC.Views
             {
                 throw;
             }
+        }
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            CrossFirebasePushNotification.Current.OnNotificationReceived -= OnNotificationReceived;
+        }
+        void OnNotificationReceived(object s, FirebasePushNotificationDataEventArgs p)
+        {
+            DependencyService.Get<ISound>().MakeSound();
         }
     }
 }

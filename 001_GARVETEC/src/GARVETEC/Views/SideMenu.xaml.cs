@@ -104,11 +104,8 @@ namespace GARVETEC.Views
                 {
                      try
                      {
-                         if (Device.RuntimePlatform == "Android")
-                         {
-                             appId = "com.GarvetecBrilalin";
-                             url = "https://play.google.com/store/apps/details?id=com.GarvetecBrilalin";
-                         }
+                         appId = "com.GarvetecBrilalin";
+                         url = "https://play.google.com/store/apps/details?id=com.GarvetecBrilalin";
                          await CrossShare.Current.OpenBrowser(url);
                      }
                      catch (Exception ex)

@@ -1,12 +1,13 @@
 /*
  * Code-behind for the terms page: tapping the back arrow pops the page off the modal stack, and on
  * every appearance it subscribes a handler that plays the platform alert sound for each received
- * push notification.
+ * push notification, and unsubscribes it when the page disappears.
  */
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Plugin.FirebasePushNotification;
+using Plugin.FirebasePushNotification.Abstractions;
 using GARVETEC.Services;
 
 namespace GARVETEC.Views
@@ -27,15 +28,23 @@ namespace GARVETEC.Views
 
                 // Each notification resolves ISound through DependencyService, so every platform
                 // project needs a registered implementation.
-                CrossFirebasePushNotification.Current.OnNotificationReceived += (s, p)=>
-                {
-                    DependencyService.Get<ISound>().MakeSound();
-                };
+                CrossFirebasePushNotification.Current.OnNotificationReceived += OnNotificationReceived;
 
             }
             catch (Exception e)
             {
             }
+        }
+
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            CrossFirebasePushNotification.Current.OnNotificationReceived -= OnNotificationReceived;
+        }
+
+        void OnNotificationReceived(object s, FirebasePushNotificationDataEventArgs p)
+        {
+            DependencyService.Get<ISound>().MakeSound();
         }
 
         /// <summary>
