@@ -1,7 +1,8 @@
 /*
  * The notifications and More tabs, the about pages, the contact page and the side menu through the
  * stand-in host, against the web service stand-in started for each test with its own data file;
- * then the empty states these screens branch on and the screens that nothing opens.
+ * then the empty states these screens branch on, the download on iOS, the sound over repeated
+ * visits and the screens that nothing opens.
  */
 using System.IO;
 using System.Linq;

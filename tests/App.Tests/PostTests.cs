@@ -1,7 +1,8 @@
 /*
  * The news feed screens through the stand-in host, against the web service stand-in started for
  * each test: the third tab's events, an event's news feed, adding a post, comments, likes, sharing
- * and a post's images; then the feed's answers to a refused token.
+ * and a post's images; then the feed's answers to a refused token, a refresh, a feed answered
+ * without posts, a photo that is no image and a post that can't be sent.
  */
 using System;
 using System.Collections.Generic;
