@@ -75,6 +75,12 @@ namespace GARVETEC.Host
             return result.Task;
         }
 
-        public void Stop() => queue.CompleteAdding();
+        /// <summary>Takes no more work and waits for the work already posted to end.</summary>
+        public void Stop()
+        {
+            queue.CompleteAdding();
+            if (!IsOnLoop)
+                thread.Join(TimeSpan.FromSeconds(10));
+        }
     }
 }
