@@ -156,7 +156,7 @@ namespace GARVETEC
                 }
                 catch (Exception e)
                 {
-                    LogText(e.Message.ToString());
+                    LogText(e.Message);
                 }
             }
         }
@@ -217,7 +217,7 @@ namespace GARVETEC
         /// </summary>
         private void auBackend_UpdateException(object sender, wyDay.Controls.FailArgs e)
         {
-            LogText(sender.ToString() + " " + e.ErrorMessage.ToString(), EventLogEntryType.Error);
+            LogText(sender.ToString() + " " + e.ErrorMessage, EventLogEntryType.Error);
         }
 
         private void auBackend_UpdateSuccessful(object sender, wyDay.Controls.SuccessArgs e)
@@ -262,7 +262,7 @@ namespace GARVETEC
                 {
                     if (appSettings[key] != null)
                     {
-                        string path = appSettings[key].ToString().Trim();
+                        string path = appSettings[key].Trim();
 
                         if (path != "")
                         {
@@ -285,7 +285,7 @@ namespace GARVETEC
             }
             else
             {
-                string value = appSettings[settingName].ToString().Trim();
+                string value = appSettings[settingName].Trim();
                 if (value == "")
                     return defaultValue;
                 else
@@ -432,7 +432,7 @@ namespace GARVETEC
                         }
                         catch (Exception exLoop)
                         {
-                            LogText(exLoop.Message.ToString(), EventLogEntryType.Error);
+                            LogText(exLoop.Message, EventLogEntryType.Error);
                         }
                     }
                 }
@@ -700,14 +700,14 @@ namespace GARVETEC
                 // settings; exception types other than WebException propagate to the per-folder
                 // catch in ProcessFolders.
                 PELTENEXWeb.BatchReceiver receiver = new PELTENEXWeb.BatchReceiver();
-                sendresult = receiver.SendBatch(GARVETEC_Settings.userUID, "AutoUploader_" + version + "_" + Environment.MachineName.ToString(), fileName, BatchData);
+                sendresult = receiver.SendBatch(GARVETEC_Settings.userUID, "AutoUploader_" + version + "_" + Environment.MachineName, fileName, BatchData);
 
                 LogText(String.Format("   File sent: {0}", sendresult));
             }
             catch (System.Net.WebException ex)
             {
-                LogText(String.Format("   Send failed: {0}", ex.Message.ToString()));
-                LogText(string.Format("Web Exception in batch [{0}]: {1}", fileName, ex.Message.ToString()), EventLogEntryType.Error);
+                LogText(String.Format("   Send failed: {0}", ex.Message));
+                LogText(string.Format("Web Exception in batch [{0}]: {1}", fileName, ex.Message), EventLogEntryType.Error);
                 return (5);
             }
 
