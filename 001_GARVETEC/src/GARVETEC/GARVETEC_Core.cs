@@ -339,8 +339,8 @@ namespace GARVETEC
                                 FileInfo tFile = new FileInfo(fileList[fileInd].ToString());
 
                                 //Check for rejected files or upload rejected files are allowed
-                                if    ( ( (tFile.Extension.ToUpper() != ".PELTENEX" && tFile.Extension.ToUpper() != ".peltenex_rejected".ToUpper() && !GARVETEC_Settings.uploadRejected && tFile.Length > 0)
-                                         || (tFile.Extension.ToUpper() != ".PELTENEX" && GARVETEC_Settings.uploadRejected && tFile.Length > 0)
+                                if    ( ( (tFile.Extension.ToUpper() != GARVETEC_Settings.extAccepted.ToUpper() && tFile.Extension.ToUpper() != GARVETEC_Settings.extRejected.ToUpper() && !GARVETEC_Settings.uploadRejected && tFile.Length > 0)
+                                         || (tFile.Extension.ToUpper() != GARVETEC_Settings.extAccepted.ToUpper() && GARVETEC_Settings.uploadRejected && tFile.Length > 0)
                                         ) && ( !problemFiles.Find(tFile.FullName)))
                                 {
                                     LogText(String.Format("  Processing file: {0}", fileList[fileInd].ToString()));
@@ -379,13 +379,13 @@ namespace GARVETEC
                                                 switch (resultUpload)
                                                 {
                                                     case 0:
-                                                        extOut = ".peltenex";
+                                                        extOut = GARVETEC_Settings.extAccepted;
                                                         break;
                                                     case 1:
-                                                        extOut = ".peltenex_rejected";
+                                                        extOut = GARVETEC_Settings.extRejected;
                                                         break;
                                                     case 2:
-                                                        extOut = ".dup.peltenex";
+                                                        extOut = GARVETEC_Settings.extDuplicate;
                                                         break;
                                                 }
 
