@@ -351,12 +351,12 @@ namespace GARVETEC
                                     // The first two bytes (one in a one-byte file), read as ASCII,
                                     // form the signature that ProcessFile uses to choose the parser.
                                     ASCIIEncoding encoding = new ASCIIEncoding();
-                                    string scv = encoding.GetString(BatchData, 0, Math.Min(2, BatchData.Length));
+                                    string signature = encoding.GetString(BatchData, 0, Math.Min(2, BatchData.Length));
 
                                     // Only result 0 (parsed) leads to an upload; parse failures
                                     // (1), read errors (2) and unknown signatures (5) leave the
                                     // file untouched, so it is checked again on every pass.
-                                    int processReturn = ProcessFile(tFile, scv);
+                                    int processReturn = ProcessFile(tFile, signature);
                                     switch (processReturn)
                                     {
                                         case 0: // no errors
@@ -631,9 +631,9 @@ namespace GARVETEC
         /// </summary>
         private int ProcessMDS30File(FileInfo thisFileInfo)
         {
-            Mds30.Mds30Batch test = new Mds30.Mds30Batch();
+            Mds30.Mds30Batch batch = new Mds30.Mds30Batch();
 
-            bool success = test.Parse(thisFileInfo.FullName);
+            bool success = batch.Parse(thisFileInfo.FullName);
 
             if (success)
             {
@@ -654,9 +654,9 @@ namespace GARVETEC
         /// </summary>
         private int ProcessMDS30Assessment(FileInfo thisFileInfo)
         {
-            Mds30.Mds30Batch test = new Mds30.Mds30Batch();
+            Mds30.Mds30Batch batch = new Mds30.Mds30Batch();
 
-            bool success = test.ParseSingleAssessment(thisFileInfo.FullName);
+            bool success = batch.ParseSingleAssessment(thisFileInfo.FullName);
 
             if (success)
             {
