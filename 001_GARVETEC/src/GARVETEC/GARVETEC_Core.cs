@@ -556,13 +556,11 @@ namespace GARVETEC
             int dataErrors = 0;
 
             //Read the file
-            bool readOk = false;
             string batchData = "";
             try
             {
                 batchData = File.ReadAllText(thisFileInfo.FullName);
                 LogText("   Batch file contents read");
-                readOk = true;
             }
             catch (Exception ex)
             {
@@ -570,17 +568,13 @@ namespace GARVETEC
                 return (2);
             }
 
-            if (readOk)
+            if (!mbatch.Parse(batchData, ref errMessage, ref dataErrors))
             {
-                if (!mbatch.Parse(batchData, ref errMessage, ref dataErrors))
-                {
-                    LogText("   File failed parsing.");
-                    LogText(string.Format("File is not a valid MDS batch [{0}]: {1}", thisFileInfo.FullName, errMessage), EventLogEntryType.Information);
-                    return (1);
-                }
-                LogText("   File parsed.");
-
+                LogText("   File failed parsing.");
+                LogText(string.Format("File is not a valid MDS batch [{0}]: {1}", thisFileInfo.FullName, errMessage), EventLogEntryType.Information);
+                return (1);
             }
+            LogText("   File parsed.");
 
             return (0);
         }
@@ -596,13 +590,11 @@ namespace GARVETEC
             int dataErrors = 0;
 
             //Read the file
-            bool readOk = false;
             string batchData = "";
             try
             {
                 batchData = File.ReadAllText(thisFileInfo.FullName);
                 LogText("   Batch file contents read");
-                readOk = true;
             }
             catch (Exception ex)
             {
@@ -610,17 +602,13 @@ namespace GARVETEC
                 return (2);
             }
 
-            if (readOk)
+            if (!mbatch.Parse(batchData, ref errMessage, ref dataErrors))
             {
-                if (!mbatch.Parse(batchData, ref errMessage, ref dataErrors))
-                {
-                    LogText("   File failed parsing.");
-                    LogText(string.Format("File is not a valid HHS batch [{0}]: {1}", thisFileInfo.FullName, errMessage), EventLogEntryType.Information);
-                    return (1);
-                }
-                LogText("   File parsed.");
-
+                LogText("   File failed parsing.");
+                LogText(string.Format("File is not a valid HHS batch [{0}]: {1}", thisFileInfo.FullName, errMessage), EventLogEntryType.Information);
+                return (1);
             }
+            LogText("   File parsed.");
 
             return (0);
         }
