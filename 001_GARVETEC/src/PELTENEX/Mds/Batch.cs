@@ -53,7 +53,7 @@ namespace PELTENEX.Mds
             errorMessage = "";
 
             // These are the only record ids accepted between the header and the trailer.
-            ArrayList rids = new ArrayList(new string[] { "B0", "M0", "X0" });
+            ArrayList validRecordIds = new ArrayList(new string[] { "B0", "M0", "X0" });
 
             this.BatchData = batchData;
             // After splitting, blank lines are gone, so the first and last entries are the first
@@ -101,7 +101,7 @@ namespace PELTENEX.Mds
                 }
                 else
                 {
-                    if (!rids.Contains(recordId))
+                    if (!validRecordIds.Contains(recordId))
                     {
                         errorMessage = String.Format("Invalid Record Id: [{0}]", recordId);
                         return false;
@@ -154,7 +154,7 @@ namespace PELTENEX.Mds
             // rejection nothing more is written.
             if (this.UID == -1)
             {
-                errorMessage = String.Format("Provider not found in database, batch rejected.");
+                errorMessage = "Provider not found in database, batch rejected.";
                 return false;
             }
 

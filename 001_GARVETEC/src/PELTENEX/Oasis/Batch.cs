@@ -39,7 +39,7 @@ namespace PELTENEX.Oasis {
     /// </summary>
     public bool Parse(string batchData, ref string errorMessage, ref int recordCount) {
       string[] recArray;
-      ArrayList myValidList = new ArrayList(new string[] {"B1", "X1"});
+      ArrayList validRecordIds = new ArrayList(new string[] {"B1", "X1"});
 
       errorMessage = "";
       this.BatchData = batchData;
@@ -82,7 +82,7 @@ namespace PELTENEX.Oasis {
         } else {
           // Only B1 and X1 records may appear between the header and the trailer. The first other
           // type found stops the parse, and the assessments collected so far stay in Assessments.
-          if (!myValidList.Contains(recId)) {
+          if (!validRecordIds.Contains(recId)) {
             errorMessage = String.Format("Invalid Record Id: [{0}]", recId);
             return false;
           }
@@ -120,7 +120,7 @@ namespace PELTENEX.Oasis {
       
       ch.CleanupCmd(cmd);
       if (UID == -1) {
-        errorMessage = String.Format("Provider not found in database, batch rejected.");
+        errorMessage = "Provider not found in database, batch rejected.";
         return false;
       }
       // The header and trailer need the UID just assigned, since AddHeaderTrailer returns without
