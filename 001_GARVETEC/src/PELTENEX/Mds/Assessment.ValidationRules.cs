@@ -43,11 +43,11 @@ namespace PELTENEX.Mds
 						{
 							retVal = false;
 
-							SqlCommand cmd2 = ch.SetupStoredProc("_MdsvalidationResults_Insert");
-							ParameterHelper.ParmInt32(cmd2, "@AssessmentUID", this.UID);
-							ParameterHelper.ParmInt32(cmd2, "@RuleUID", dr.GetInt32("UID"));
-							ParameterHelper.ParmVarChar(cmd2, "@FailureDetails", result, 255);
-							ch.ExecNonQuery(cmd2);
+							SqlCommand resultCmd = ch.SetupStoredProc("_MdsvalidationResults_Insert");
+							ParameterHelper.ParmInt32(resultCmd, "@AssessmentUID", this.UID);
+							ParameterHelper.ParmInt32(resultCmd, "@RuleUID", dr.GetInt32("UID"));
+							ParameterHelper.ParmVarChar(resultCmd, "@FailureDetails", result, 255);
+							ch.ExecNonQuery(resultCmd);
 						}					
 					}			
 				}
