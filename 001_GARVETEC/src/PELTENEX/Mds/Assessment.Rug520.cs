@@ -207,20 +207,19 @@ public partial class Assessment
 
 		// Every category met offers its group, in hierarchy order: the first one offered is the
 		// hierarchical group and the highest index the maximizing one.
-		int a = iAdlSum;
 		if (l_ext)
 		{
-			if (l_rehab_ultra)  OfferRug(a >= 16 ? 1 : 2);
-			if (l_rehab_very)   OfferRug(a >= 16 ? 3 : 4);
-			if (l_rehab_high)   OfferRug(a >= 13 ? 5 : 6);
-			if (l_rehab_medium) OfferRug(a >= 15 ? 7 : 8);
+			if (l_rehab_ultra)  OfferRug(iAdlSum >= 16 ? 1 : 2);
+			if (l_rehab_very)   OfferRug(iAdlSum >= 16 ? 3 : 4);
+			if (l_rehab_high)   OfferRug(iAdlSum >= 13 ? 5 : 6);
+			if (l_rehab_medium) OfferRug(iAdlSum >= 15 ? 7 : 8);
 			if (l_rehab_low)    OfferRug(9);
 		}
-		if (l_rehab_ultra)  OfferRug(a >= 16 ? 10 : a >= 9 ? 11 : 12);
-		if (l_rehab_very)   OfferRug(a >= 16 ? 13 : a >= 9 ? 14 : 15);
-		if (l_rehab_high)   OfferRug(a >= 13 ? 16 : a >= 8 ? 17 : 18);
-		if (l_rehab_medium) OfferRug(a >= 15 ? 19 : a >= 8 ? 20 : 21);
-		if (l_rehab_low)    OfferRug(a >= 14 ? 22 : 23);
+		if (l_rehab_ultra)  OfferRug(iAdlSum >= 16 ? 10 : iAdlSum >= 9 ? 11 : 12);
+		if (l_rehab_very)   OfferRug(iAdlSum >= 16 ? 13 : iAdlSum >= 9 ? 14 : 15);
+		if (l_rehab_high)   OfferRug(iAdlSum >= 13 ? 16 : iAdlSum >= 8 ? 17 : 18);
+		if (l_rehab_medium) OfferRug(iAdlSum >= 15 ? 19 : iAdlSum >= 8 ? 20 : 21);
+		if (l_rehab_low)    OfferRug(iAdlSum >= 14 ? 22 : 23);
 
 		if (l_ext)
 		{
@@ -235,14 +234,14 @@ public partial class Assessment
 			OfferRug(iExtCount >= 4 ? 24 : iExtCount >= 2 ? 25 : 26);
 		}
 		if (l_special)
-			OfferRug(a >= 17 ? 27 : a >= 15 ? 28 : 29);
+			OfferRug(iAdlSum >= 17 ? 27 : iAdlSum >= 15 ? 28 : 29);
 		if (l_clin_complex)
-			OfferRug((a >= 17 ? 30 : a >= 12 ? 32 : 34) + (l_depression ? 0 : 1));
+			OfferRug((iAdlSum >= 17 ? 30 : iAdlSum >= 12 ? 32 : 34) + (l_depression ? 0 : 1));
 		if (l_cog_impair)
-			OfferRug((a >= 6 ? 36 : 38) + (l_rest_nursing ? 0 : 1));
+			OfferRug((iAdlSum >= 6 ? 36 : 38) + (l_rest_nursing ? 0 : 1));
 		if (l_behavior)
-			OfferRug((a >= 6 ? 40 : 42) + (l_rest_nursing ? 0 : 1));
-		OfferRug((a >= 16 ? 44 : a >= 11 ? 46 : a >= 9 ? 48 : a >= 6 ? 50 : 52) + (l_rest_nursing ? 0 : 1));
+			OfferRug((iAdlSum >= 6 ? 40 : 42) + (l_rest_nursing ? 0 : 1));
+		OfferRug((iAdlSum >= 16 ? 44 : iAdlSum >= 11 ? 46 : iAdlSum >= 9 ? 48 : iAdlSum >= 6 ? 50 : 52) + (l_rest_nursing ? 0 : 1));
 
 		return iError;
 	}
