@@ -18,7 +18,7 @@ namespace PELTENEX.Helpers
             parameter.Value = DBNull.Value;
         
             if(parmValue != null)
-                parameter.Value = (int)parmValue;
+                parameter.Value = parmValue;
             
             cmd.Parameters.Add(parameter);
         }
