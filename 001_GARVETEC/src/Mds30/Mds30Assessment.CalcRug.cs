@@ -389,8 +389,8 @@ namespace Mds30
             // with any real date.
             DateTime assessdate = new DateTime(2099, 1, 1);
             DateTime workdate = new DateTime(2099, 1, 1);
-            DateTime? apd_beginning = new DateTime?(new DateTime(2099, 1, 1));
-            DateTime? apd_end = new DateTime?(new DateTime(2099, 1, 1));
+            DateTime? apd_beginning = new DateTime(2099, 1, 1);
+            DateTime? apd_end = new DateTime(2099, 1, 1);
             DateTime? oasisdate;
             DateTime? speechdate;
             DateTime? otdate;

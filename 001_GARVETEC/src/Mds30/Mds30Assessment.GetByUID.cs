@@ -26,7 +26,7 @@ namespace Mds30
                 sqlcomm.CommandTimeout = 240;
                 sqlcomm.Parameters.Add("@UserUID", System.Data.SqlDbType.Int);
                 sqlcomm.Parameters.Add("@AssessmentUID", System.Data.SqlDbType.Int);
-                sqlcomm.Parameters["@UserUID"].Value = ( UserUID == null ? (object)DBNull.Value : (object)UserUID );
+                sqlcomm.Parameters["@UserUID"].Value = ( UserUID == null ? DBNull.Value : (object)UserUID );
                 sqlcomm.Parameters["@AssessmentUID"].Value = AssessmentUID;
 
                 SqlDataReader dr = sqlcomm.ExecuteReader();
@@ -36,9 +36,9 @@ namespace Mds30
                     if (dr.HasRows == true)
                     {
                         dr.Read();
-                        this.UID = dr.IsDBNull(dr.GetOrdinal("UID")) ? (int)0 : dr.GetInt32(dr.GetOrdinal("UID"));
-                        this.BatchUID = dr.IsDBNull(dr.GetOrdinal("BatchUID")) ? (int)0 : dr.GetInt32(dr.GetOrdinal("BatchUID"));
-                        this.BatchSeq = dr.IsDBNull(dr.GetOrdinal("BatchSeq")) ? (int)0 : dr.GetInt32(dr.GetOrdinal("BatchSeq"));
+                        this.UID = dr.IsDBNull(dr.GetOrdinal("UID")) ? 0 : dr.GetInt32(dr.GetOrdinal("UID"));
+                        this.BatchUID = dr.IsDBNull(dr.GetOrdinal("BatchUID")) ? 0 : dr.GetInt32(dr.GetOrdinal("BatchUID"));
+                        this.BatchSeq = dr.IsDBNull(dr.GetOrdinal("BatchSeq")) ? 0 : dr.GetInt32(dr.GetOrdinal("BatchSeq"));
                         this.ASMT_SYS_CD = dr.IsDBNull(dr.GetOrdinal("ASMT_SYS_CD")) ? (string)null : dr.GetString(dr.GetOrdinal("ASMT_SYS_CD"));
                         this.ITM_SBST_CD = dr.IsDBNull(dr.GetOrdinal("ITM_SBST_CD")) ? (string)null : dr.GetString(dr.GetOrdinal("ITM_SBST_CD"));
                         this.ITM_SET_VRSN_CD = dr.IsDBNull(dr.GetOrdinal("ITM_SET_VRSN_CD")) ? (string)null : dr.GetString(dr.GetOrdinal("ITM_SET_VRSN_CD"));

@@ -77,7 +77,7 @@ namespace Mds30
 
 				// The stored procedure's return value becomes UID; a null return leaves UID at 0,
 				// so 0 means no row id came back.
-				UID = cmd.Parameters["@Result"].Value == (object)System.DBNull.Value ? 0 : (int)cmd.Parameters["@Result"].Value;
+				UID = cmd.Parameters["@Result"].Value == System.DBNull.Value ? 0 : (int)cmd.Parameters["@Result"].Value;
 			}
 			catch (System.Exception ex)
 			{

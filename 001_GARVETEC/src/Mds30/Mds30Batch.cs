@@ -378,7 +378,7 @@ namespace Mds30
                 // Null strings are sent as DBNull so the column stores NULL instead of failing on
                 // a null parameter value.
                 cm.Parameters["@UploadFilename"].Value = (this.UploadFilename != null ? this.UploadFilename : (object)DBNull.Value);
-                cm.Parameters["@UploadRecords"].Value = (object)this.UploadRecords;
+                cm.Parameters["@UploadRecords"].Value = this.UploadRecords;
                 cm.Parameters["@UploadData"].Value = (this.UploadData != null ? this.UploadData : (object)DBNull.Value);
                 cm.Parameters["@A0100A"].Value = (this.A0100A != null ? this.A0100A : (object)DBNull.Value);
                 cm.Parameters["@A0100B"].Value = (this.A0100B != null ? this.A0100B : (object)DBNull.Value);
@@ -471,11 +471,11 @@ namespace Mds30
 						this.UID = (rd.IsDBNull(rd.GetOrdinal("UID")) == true ? 0 : rd.GetInt32(rd.GetOrdinal("UID")));										
 						this.AuthorUID = (rd.IsDBNull(rd.GetOrdinal("AuthorUID")) == true ? (int?)null : rd.GetInt32(rd.GetOrdinal("AuthorUID")));										
 						this.FacilityUID = (rd.IsDBNull(rd.GetOrdinal("FacilityUID")) == true ? 0 : rd.GetInt32(rd.GetOrdinal("FacilityUID")));										
-						this.BatchId = (rd.IsDBNull(rd.GetOrdinal("BatchId")) == true ? (string)null : rd.GetString(rd.GetOrdinal("BatchId")));										
+						this.BatchId = (rd.IsDBNull(rd.GetOrdinal("BatchId")) == true ? null : rd.GetString(rd.GetOrdinal("BatchId")));										
 						this.UploadDate = (rd.IsDBNull(rd.GetOrdinal("UploadDate")) == true ? (DateTime?)null : rd.GetDateTime(rd.GetOrdinal("UploadDate")));										
-						this.UploadFilename = (rd.IsDBNull(rd.GetOrdinal("UploadFilename")) == true ? (string)null : rd.GetString(rd.GetOrdinal("UploadFilename")));										
+						this.UploadFilename = (rd.IsDBNull(rd.GetOrdinal("UploadFilename")) == true ? null : rd.GetString(rd.GetOrdinal("UploadFilename")));										
 						this.UploadRecords = (rd.IsDBNull(rd.GetOrdinal("UploadRecords")) == true ? 0 : rd.GetInt32(rd.GetOrdinal("UploadRecords")));										
-						this.BatchStatus = (rd.IsDBNull(rd.GetOrdinal("BatchStatus")) == true ? (string)null : rd.GetString(rd.GetOrdinal("BatchStatus")));										
+						this.BatchStatus = (rd.IsDBNull(rd.GetOrdinal("BatchStatus")) == true ? null : rd.GetString(rd.GetOrdinal("BatchStatus")));										
 						this.StatusDate = (rd.IsDBNull(rd.GetOrdinal("StatusDate")) == true ? (DateTime?)null : rd.GetDateTime(rd.GetOrdinal("StatusDate")));										
 						this.UploadLength = (rd.IsDBNull(rd.GetOrdinal("UploadLength")) == true ? (int?)null : rd.GetInt32(rd.GetOrdinal("UploadLength")));
 						// UploadData is read only when UploadLength is present. A row with data
@@ -496,17 +496,17 @@ namespace Mds30
 								bytes.Buffer.CopyTo(UploadData, 0);
 							}
 						}								
-						this.A0100A = (rd.IsDBNull(rd.GetOrdinal("A0100A")) == true ? (string)null : rd.GetString(rd.GetOrdinal("A0100A")));										
-						this.A0100B = (rd.IsDBNull(rd.GetOrdinal("A0100B")) == true ? (string)null : rd.GetString(rd.GetOrdinal("A0100B")));										
-						this.A0100C = (rd.IsDBNull(rd.GetOrdinal("A0100C")) == true ? (string)null : rd.GetString(rd.GetOrdinal("A0100C")));										
-						this.A0200 = (rd.IsDBNull(rd.GetOrdinal("A0200")) == true ? (string)null : rd.GetString(rd.GetOrdinal("A0200")));										
-						this.STATE_CD = (rd.IsDBNull(rd.GetOrdinal("STATE_CD")) == true ? (string)null : rd.GetString(rd.GetOrdinal("STATE_CD")));										
-						this.FAC_ID = (rd.IsDBNull(rd.GetOrdinal("FAC_ID")) == true ? (string)null : rd.GetString(rd.GetOrdinal("FAC_ID")));										
-						this.SFTWR_VNDR_ID = (rd.IsDBNull(rd.GetOrdinal("SFTWR_VNDR_ID")) == true ? (string)null : rd.GetString(rd.GetOrdinal("SFTWR_VNDR_ID")));										
-						this.SFTWR_VNDR_NAME = (rd.IsDBNull(rd.GetOrdinal("SFTWR_VNDR_NAME")) == true ? (string)null : rd.GetString(rd.GetOrdinal("SFTWR_VNDR_NAME")));										
-						this.SFTWR_VNDR_EMAIL_ADR = (rd.IsDBNull(rd.GetOrdinal("SFTWR_VNDR_EMAIL_ADR")) == true ? (string)null : rd.GetString(rd.GetOrdinal("SFTWR_VNDR_EMAIL_ADR")));										
-						this.SFTWR_PROD_NAME = (rd.IsDBNull(rd.GetOrdinal("SFTWR_PROD_NAME")) == true ? (string)null : rd.GetString(rd.GetOrdinal("SFTWR_PROD_NAME")));										
-						this.SFTWR_PROD_VRSN_CD = (rd.IsDBNull(rd.GetOrdinal("SFTWR_PROD_VRSN_CD")) == true ? (string)null : rd.GetString(rd.GetOrdinal("SFTWR_PROD_VRSN_CD")));										
+						this.A0100A = (rd.IsDBNull(rd.GetOrdinal("A0100A")) == true ? null : rd.GetString(rd.GetOrdinal("A0100A")));										
+						this.A0100B = (rd.IsDBNull(rd.GetOrdinal("A0100B")) == true ? null : rd.GetString(rd.GetOrdinal("A0100B")));										
+						this.A0100C = (rd.IsDBNull(rd.GetOrdinal("A0100C")) == true ? null : rd.GetString(rd.GetOrdinal("A0100C")));										
+						this.A0200 = (rd.IsDBNull(rd.GetOrdinal("A0200")) == true ? null : rd.GetString(rd.GetOrdinal("A0200")));										
+						this.STATE_CD = (rd.IsDBNull(rd.GetOrdinal("STATE_CD")) == true ? null : rd.GetString(rd.GetOrdinal("STATE_CD")));										
+						this.FAC_ID = (rd.IsDBNull(rd.GetOrdinal("FAC_ID")) == true ? null : rd.GetString(rd.GetOrdinal("FAC_ID")));										
+						this.SFTWR_VNDR_ID = (rd.IsDBNull(rd.GetOrdinal("SFTWR_VNDR_ID")) == true ? null : rd.GetString(rd.GetOrdinal("SFTWR_VNDR_ID")));										
+						this.SFTWR_VNDR_NAME = (rd.IsDBNull(rd.GetOrdinal("SFTWR_VNDR_NAME")) == true ? null : rd.GetString(rd.GetOrdinal("SFTWR_VNDR_NAME")));										
+						this.SFTWR_VNDR_EMAIL_ADR = (rd.IsDBNull(rd.GetOrdinal("SFTWR_VNDR_EMAIL_ADR")) == true ? null : rd.GetString(rd.GetOrdinal("SFTWR_VNDR_EMAIL_ADR")));										
+						this.SFTWR_PROD_NAME = (rd.IsDBNull(rd.GetOrdinal("SFTWR_PROD_NAME")) == true ? null : rd.GetString(rd.GetOrdinal("SFTWR_PROD_NAME")));										
+						this.SFTWR_PROD_VRSN_CD = (rd.IsDBNull(rd.GetOrdinal("SFTWR_PROD_VRSN_CD")) == true ? null : rd.GetString(rd.GetOrdinal("SFTWR_PROD_VRSN_CD")));										
 						this.InitialUID = (rd.IsDBNull(rd.GetOrdinal("InitialUID")) == true ? (int?)null : rd.GetInt32(rd.GetOrdinal("InitialUID")));										
 						this.FinalUID = (rd.IsDBNull(rd.GetOrdinal("FinalUID")) == true ? (int?)null : rd.GetInt32(rd.GetOrdinal("FinalUID")));										
 					}
