@@ -970,30 +970,30 @@ namespace Mds30
                         // Impairment needs at least two of the three problem counts below, with at
                         // least one of them severe. For example, B0700 = "1" with C0700 = "1"
                         // gives two problems but no severe one, so the resident is not impaired.
-                        int cog_fact1 = 0;
+                        int cog_problem_cnt = 0;
                         if ((SafeValue(B0700).CompareTo("0") > 0) && (SafeValue(B0700).CompareTo("3") <= 0))
                         {
-                            cog_fact1++;
+                            cog_problem_cnt++;
                         }
                         if (C0700 == "1")
                         {
-                            cog_fact1++;
+                            cog_problem_cnt++;
                         }
                         if ((SafeValue(C1000).CompareTo("0") > 0) && (SafeValue(C1000).CompareTo("3") <= 0))
                         {
-                            cog_fact1++;
+                            cog_problem_cnt++;
                         }
 
-                        int cog_fact2 = 0;
+                        int cog_severe_cnt = 0;
                         if ((SafeValue(B0700).CompareTo("2") >= 0) && (SafeValue(B0700).CompareTo("3") <= 0))
                         {
-                            cog_fact2++;
+                            cog_severe_cnt++;
                         }
                         if ((SafeValue(C1000).CompareTo("2") >= 0) && (SafeValue(C1000).CompareTo("3") <= 0))
                         {
-                            cog_fact2++;
+                            cog_severe_cnt++;
                         }
-                        if ((cog_fact1 >= 2) && (cog_fact2 >= 1))
+                        if ((cog_problem_cnt >= 2) && (cog_severe_cnt >= 1))
                         {
                             l_cog_impair = 1;
                         }

@@ -7,10 +7,10 @@ namespace Mds30
         /// </summary>
         public string ReadText_Field(string filecontents, int start, int len)
         {
-            string str = filecontents.Substring(start - 1, len).Trim();
+            string field = filecontents.Substring(start - 1, len).Trim();
             // Blank fields become null so callers can tell missing from present.
-            if (str == "") str = null;
-            return str;
+            if (field == "") field = null;
+            return field;
         }
     }
 }
