@@ -6,7 +6,7 @@ namespace Mds30
     public partial class Mds30Assessment
     {
         /// <summary>
-        /// Starts as null, so readers must handle an unset form version.
+        /// The RUG model of the chosen index table ("48", "57" or "66"); CalcRug sets it first.
         /// </summary>
         private string sModel = null;
     }

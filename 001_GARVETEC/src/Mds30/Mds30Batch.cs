@@ -171,7 +171,7 @@ namespace Mds30
 
                     this.LogMessage("MDS30Batch: Parsing XML file");
 
-                    //Parse assessment (which will store temp xml in assessment's UploadData field)
+                    //Parse assessment (reads the temp xml into the assessment's item fields)
                     try
                     {
                         assessment.Parse();
@@ -289,7 +289,7 @@ namespace Mds30
 
             this.LogMessage("MDS30Batch: Parsing XML file");
 
-            //Parse assessment (which will store temp xml in assessment's UploadData field)
+            //Parse assessment (reads the temp xml into the assessment's item fields)
             try
             {
                 assessment.Parse();
