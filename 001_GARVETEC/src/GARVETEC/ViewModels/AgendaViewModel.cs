@@ -31,7 +31,7 @@ namespace GARVETEC.ViewModels
         {
             Navigation = navigation;
             GotoSession = new Command(GoingSession);
-            ShowDetails = new Command(ShowSeesionDetails);
+            ShowDetails = new Command(ShowSessionDetails);
         }
 
         /// <summary>
@@ -60,24 +60,24 @@ namespace GARVETEC.ViewModels
                     UserDialogs.Instance.ShowLoading("Please Wait ...");
 
 
-                    GoingSessionResponse loginResponse = await apiService.GetOneWithPost<GoingSessionResponse, GoingSessionModel>(model, "webservice", "going_notgoing_session.php");
+                    GoingSessionResponse response = await apiService.GetOneWithPost<GoingSessionResponse, GoingSessionModel>(model, "webservice", "going_notgoing_session.php");
 
                     UserDialogs.Instance.HideLoading();
 
                     // Code 0 is success and code 20 gets the authorization alert; any other code ends
                     // with no message.
-                    if (loginResponse.code == 0)
+                    if (response.code == 0)
                     {
-                        if (loginResponse.action_result.Equals("going"))
+                        if (response.action_result.Equals("going"))
                         {
                             DependencyService.Get<ShowMessage>().ShortAlert("Reserved Successfully");
                         }
-                        else if (loginResponse.action_result.Equals("notgoing"))
+                        else if (response.action_result.Equals("notgoing"))
                         {
                             DependencyService.Get<ShowMessage>().ShortAlert("Cancelled Successfully");
                         }
                     }
-                    else if (loginResponse.code == 20)
+                    else if (response.code == 20)
                     {
                         DependencyService.Get<ShowMessage>().ShortAlert("An Authorized User");
                     }
@@ -94,7 +94,7 @@ namespace GARVETEC.ViewModels
             }
         }
 
-        private async void ShowSeesionDetails(object obj)
+        private async void ShowSessionDetails(object obj)
         {
             try
             {
@@ -132,8 +132,8 @@ namespace GARVETEC.ViewModels
                     {
                         // Copied to a local because a foreach iteration variable is read-only and
                         // cannot be passed by ref.
-                        AgendaSession x = agenda;
-                        SqliteService.Insert<AgendaSession>(ref x);
+                        AgendaSession row = agenda;
+                        SqliteService.Insert<AgendaSession>(ref row);
                     }
 
                     return response.data;

@@ -46,7 +46,7 @@ namespace GARVETEC.ViewModels
         {
             Navigation = navigation;
             SelectItem = new Command(Select);
-            LikePost = new Command(likePost);
+            LikePost = new Command(ToggleLike);
             OpenCommentsPage = new Command(CommentsPage);
             SharePost = new Command(SharingPost);
             GotoSession = new Command(GoingSession);
@@ -114,25 +114,25 @@ namespace GARVETEC.ViewModels
                             UserDialogs.Instance.ShowLoading("Please Wait ...");
 
 
-                            GoingSessionResponse loginResponse = await apiService.GetOneWithPost<GoingSessionResponse, GoingSessionModel>(model, "webservice", "going_notgoing_session.php");
+                            GoingSessionResponse response = await apiService.GetOneWithPost<GoingSessionResponse, GoingSessionModel>(model, "webservice", "going_notgoing_session.php");
 
                             UserDialogs.Instance.HideLoading();
 
-                            if (loginResponse.code == 0)
+                            if (response.code == 0)
                             {
                                 // The request holds no wanted state, only the session id. "going"
                                 // therefore means the server reserved the seat, and "notgoing" means
                                 // it cancelled an existing reservation.
-                                if (loginResponse.action_result.Equals("going"))
+                                if (response.action_result.Equals("going"))
                                 {
                                     DependencyService.Get<ShowMessage>().ShortAlert("Reserved Successfully");
                                 }
-                                else if (loginResponse.action_result.Equals("notgoing"))
+                                else if (response.action_result.Equals("notgoing"))
                                 {
                                     DependencyService.Get<ShowMessage>().ShortAlert("Cancelled Successfully");
                                 }
                             }
-                            else if (loginResponse.code == 20)
+                            else if (response.code == 20)
                             {
                                 DependencyService.Get<ShowMessage>().ShortAlert("An Authorized User");
                             }
@@ -154,22 +154,22 @@ namespace GARVETEC.ViewModels
                         UserDialogs.Instance.ShowLoading("Please Wait ...");
 
 
-                        GoingSessionResponse loginResponse = await apiService.GetOneWithPost<GoingSessionResponse, GoingSessionModel>(model, "webservice", "going_notgoing_session.php");
+                        GoingSessionResponse response = await apiService.GetOneWithPost<GoingSessionResponse, GoingSessionModel>(model, "webservice", "going_notgoing_session.php");
 
                         UserDialogs.Instance.HideLoading();
 
-                        if (loginResponse.code == 0)
+                        if (response.code == 0)
                         {
-                            if (loginResponse.action_result.Equals("going"))
+                            if (response.action_result.Equals("going"))
                             {
                                 DependencyService.Get<ShowMessage>().ShortAlert("Reserved Successfully");
                             }
-                            else if (loginResponse.action_result.Equals("notgoing"))
+                            else if (response.action_result.Equals("notgoing"))
                             {
                                 DependencyService.Get<ShowMessage>().ShortAlert("Cancelled Successfully");
                             }
                         }
-                        else if (loginResponse.code == 20)
+                        else if (response.code == 20)
                         {
                             DependencyService.Get<ShowMessage>().ShortAlert("An Authorized User");
                         }
@@ -225,7 +225,7 @@ namespace GARVETEC.ViewModels
         /// dialog. The response is used for nothing but the authorization check, so the bound
         /// post's own data is not changed here.
         /// </summary>
-        async void likePost(object obj)
+        async void ToggleLike(object obj)
         {
             try
             {
@@ -250,12 +250,12 @@ namespace GARVETEC.ViewModels
 
 
 
-                    GoingSessionResponse loginResponse = await apiService.GetOneWithPost<GoingSessionResponse, LikePostModel>(post, "webservice", "like_dislike.php");
+                    GoingSessionResponse response = await apiService.GetOneWithPost<GoingSessionResponse, LikePostModel>(post, "webservice", "like_dislike.php");
 
                   
                     // Only code 20 produces a message; success and every other code return
                     // silently.
-                    if (loginResponse.code == 20)
+                    if (response.code == 20)
                     {
                         DependencyService.Get<ShowMessage>().ShortAlert("An Authorized User");
                         return;
@@ -292,8 +292,8 @@ namespace GARVETEC.ViewModels
                     {
                         // A foreach variable is read-only, so each item is copied to a local
                         // before being passed by ref.
-                        Event x = eve;
-                        SqliteService.Insert<Event>(ref x);
+                        Event row = eve;
+                        SqliteService.Insert<Event>(ref row);
                     }
 
                     return response.data;
