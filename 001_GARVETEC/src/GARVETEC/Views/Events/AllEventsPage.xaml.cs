@@ -178,7 +178,7 @@ namespace GARVETEC.Views.Events
                 this.EventListView.IsRefreshing = false;
                 if (newAllEventsList != null && newAllEventsList.Count > 0)
                 {
-                    RenderView2(newAllEventsList);
+                    RenderRefreshedEvents(newAllEventsList);
                 }
 
             }
@@ -268,7 +268,6 @@ namespace GARVETEC.Views.Events
                             this.Map.Pins.Clear();
                             foreach (var item in this.allowedEventsList)
                             {
-                                this.Event_Data = new Event();
                                 this.Event_Data = item;
                                 var pin = new Pin
                                 {
@@ -283,9 +282,9 @@ namespace GARVETEC.Views.Events
                                 this.Map.HasZoomEnabled = true;
                                 this.Map.MapType = MapType.Street;
                             }
-                            foreach (var Pin in this.pins)
+                            foreach (var pin in this.pins)
                             {
-                                this.Map.Pins.Add(Pin);
+                                this.Map.Pins.Add(pin);
                             }
                         }
                         else
@@ -326,7 +325,7 @@ namespace GARVETEC.Views.Events
 
             }
         }
-        public void RenderView2(List<Event> events)
+        public void RenderRefreshedEvents(List<Event> events)
         {
             try
             {
@@ -383,7 +382,6 @@ namespace GARVETEC.Views.Events
                 this.Map.Pins.Clear();
                 foreach (var item in this.allowedEventsList)
                 {
-                    this.Event_Data = new Event();
                     this.Event_Data = item;
                     var pin = new Pin
                     {
@@ -398,9 +396,9 @@ namespace GARVETEC.Views.Events
                     this.Map.HasZoomEnabled = true;
                     this.Map.MapType = MapType.Street;
                 }
-                foreach (var Pin in this.pins)
+                foreach (var pin in this.pins)
                 {
-                    this.Map.Pins.Add(Pin);
+                    this.Map.Pins.Add(pin);
                 }
             }
             catch (Exception ex)

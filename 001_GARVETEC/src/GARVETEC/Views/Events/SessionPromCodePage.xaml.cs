@@ -15,10 +15,10 @@ namespace GARVETEC.Views.Events
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SessionPromCodePage : Rg.Plugins.Popup.Pages.PopupPage
     {
-        public int EvenId { get; set; }
+        public int EventId { get; set; }
         public SessionPromCodePage(int eventId)
         {
-            EvenId = eventId;
+            EventId = eventId;
             InitializeComponent();
         }
 
@@ -56,26 +56,26 @@ namespace GARVETEC.Views.Events
                     if (CrossConnectivity.Current.IsConnected)
                     {
                         ApiService service = new ApiService();
-                        UserModel model = SqliteService.GetOneObject<UserModel>();
+                        UserModel user = SqliteService.GetOneObject<UserModel>();
                         PromoCodeModel promo = new PromoCodeModel
                         {
-                            token = model.token,
+                            token = user.token,
                             code = promoCode.Text,
-                            event_id = EvenId.ToString()
+                            event_id = EventId.ToString()
                         };
                         Acr.UserDialogs.UserDialogs.Instance.ShowLoading("Please Wait ...");
-                        GoingSessionResponse res = await service.GetOneWithPost<GoingSessionResponse, PromoCodeModel>(promo, "webservice", "enter_promocode.php");
+                        GoingSessionResponse response = await service.GetOneWithPost<GoingSessionResponse, PromoCodeModel>(promo, "webservice", "enter_promocode.php");
                         Acr.UserDialogs.UserDialogs.Instance.HideLoading();
-                        if (res.code == 0)
+                        if (response.code == 0)
                         {
-                            if (res.action_result.Equals("going"))
+                            if (response.action_result.Equals("going"))
                             {
                                 DependencyService.Get<ShowMessage>().ShortAlert("Reserved Successfully");
                                 await PopupNavigation.Instance.PopAsync(true);
                                 return;
 
                             }
-                            else if (res.action_result.Equals("notgoing"))
+                            else if (response.action_result.Equals("notgoing"))
                             {
                                 DependencyService.Get<ShowMessage>().ShortAlert("Cancelled Successfully");
                                 await PopupNavigation.Instance.PopAsync(true);
@@ -86,19 +86,19 @@ namespace GARVETEC.Views.Events
                         }
                         else
                         {
-                            if (res.code == 23)
+                            if (response.code == 23)
                             {
                                 DependencyService.Get<ShowMessage>().ShortAlert("Wrong Promo Code or Used before");
                                 await PopupNavigation.Instance.PopAsync(true);
                                 return;
                             }
-                            else if (res.code == 20)
+                            else if (response.code == 20)
                             {
                                 DependencyService.Get<ShowMessage>().ShortAlert("Un Authorize User");
                                 await PopupNavigation.Instance.PopAsync(true);
                                 return;
                             }
-                            else if (res.code == 19)
+                            else if (response.code == 19)
                             {
                                 DependencyService.Get<ShowMessage>().ShortAlert("Missing Data");
                                 await PopupNavigation.Instance.PopAsync(true);

@@ -131,11 +131,11 @@ namespace GARVETEC.Views.Posts
             try
             {
                 var selectedEvent = (Event)e.Item;
-                int seletectedEventId = selectedEvent.id;
-                ((AllEventsViewModel)this.BindingContext).eventId = seletectedEventId.ToString();
+                int selectedEventId = selectedEvent.id;
+                ((AllEventsViewModel)this.BindingContext).eventId = selectedEventId.ToString();
 
 
-                await Navigation.PushModalAsync(new NewFeedPage(seletectedEventId));
+                await Navigation.PushModalAsync(new NewFeedPage(selectedEventId));
             }
             catch
             {
