@@ -35,7 +35,7 @@ namespace GARVETEC.ViewModels
         /// <summary>
         /// Set by Login just before sending, as the device_type value in the login request.
         /// </summary>
-        public string type;
+        public string deviceType;
         public UserViewModel(INavigation navigation)
         {
             Navigation = navigation;
@@ -131,17 +131,17 @@ namespace GARVETEC.ViewModels
                         // is reported as "ios".
                         if(Device.RuntimePlatform == "Android")
                         {
-                            type = "android";
+                            deviceType = "android";
                         }
                         else
                         {
-                            type = "ios";
+                            deviceType = "ios";
                         }
                         LoginModel loginModel = new LoginModel
                         {
                             user_name = Username,
                             password = Password,
-                            device_type=type
+                            device_type=deviceType
 
                         };
 

@@ -53,16 +53,16 @@ namespace GARVETEC.Views.Posts
                     if (Plugin.Connectivity.CrossConnectivity.Current.IsConnected)
                     {
                         var apiService = new ApiService();
-                        var userLastDataModel = SqliteService.GetOneObject<Models.UserModel>();
-                        var data = new Models.SendPostModel
+                        var user = SqliteService.GetOneObject<Models.UserModel>();
+                        var post = new Models.SendPostModel
                         {
                             event_id = EventId.ToString(),
                             img_video = ImageBase64,
                             post_text = postText.Text.Trim(),
-                            token = userLastDataModel.token
+                            token = user.token
                         };
                         Acr.UserDialogs.UserDialogs.Instance.ShowLoading("Please Wait ..");
-                        var result = await apiService.GetOneWithPost<Models.ResponsePostCode, Models.SendPostModel>(data, "webservice", "add_new_post.php");
+                        var result = await apiService.GetOneWithPost<Models.ResponsePostCode, Models.SendPostModel>(post, "webservice", "add_new_post.php");
                         Acr.UserDialogs.UserDialogs.Instance.HideLoading();
                         if (result.code == (int)AuthorizedHelper.image_too_big)
                         {
@@ -133,12 +133,12 @@ namespace GARVETEC.Views.Posts
                     result = memory.ToArray();
                 }
                 result = DependencyService.Get<ICopmressImage>().ResizeImage(result, 300, 300);
-                var model = Convert.ToBase64String(result);
-                this.ImageBase64 = model;
+                var imageBase64 = Convert.ToBase64String(result);
+                this.ImageBase64 = imageBase64;
 
-                var Base64Stream = Convert.FromBase64String(model);
+                var imageBytes = Convert.FromBase64String(imageBase64);
                 PostImage.IsVisible = true;
-                PostImage.Source = ImageSource.FromStream(() => new MemoryStream(Base64Stream));
+                PostImage.Source = ImageSource.FromStream(() => new MemoryStream(imageBytes));
             }
             catch (Exception ex)
             {

@@ -177,10 +177,10 @@ namespace GARVETEC.Views.User
                     bitmapData = memory.ToArray();
                 }
                 bitmapData = DependencyService.Get<GARVETEC.Services.ICopmressImage>().ResizeImage(bitmapData, 100f, 100f);
-                string byteArray = Convert.ToBase64String(bitmapData);
-                ImageBase64 = byteArray;
-                byte[] Base64Stream = Convert.FromBase64String(byteArray);
-                profileImage.Source = ImageSource.FromStream(() => new MemoryStream(Base64Stream));
+                string imageBase64 = Convert.ToBase64String(bitmapData);
+                ImageBase64 = imageBase64;
+                byte[] imageBytes = Convert.FromBase64String(imageBase64);
+                profileImage.Source = ImageSource.FromStream(() => new MemoryStream(imageBytes));
 
 
             }

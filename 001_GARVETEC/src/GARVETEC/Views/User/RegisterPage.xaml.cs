@@ -21,7 +21,7 @@ namespace GARVETEC.Views.User
     public partial class RegisterPage : ContentPage
     {
         public string ImageBase64 { get; set; }
-        public string type { get; set; }
+        public string deviceType { get; set; }
         public RegisterPage()
         {
             try
@@ -103,11 +103,11 @@ namespace GARVETEC.Views.User
                             ApiService service = new ApiService();
                             if (Device.RuntimePlatform == "Android")
                             {
-                                type = "android";
+                                deviceType = "android";
                             }
                             else
                             {
-                                type = "ios";
+                                deviceType = "ios";
                             }
 
                             RegisterModel model = new RegisterModel()
@@ -119,7 +119,7 @@ namespace GARVETEC.Views.User
                                 faculty = Faculty.Text,
                                 img = ImageBase64,
                                 password = Password.Text,
-                                device_type = type
+                                device_type = deviceType
                             };
                             UserDialogs.Instance.ShowLoading("Please Wait ...");
                             var result = await service.GetOneWithPost<ResponseRegister, RegisterModel>(model, "webservice", "signup.php");
@@ -181,26 +181,25 @@ namespace GARVETEC.Views.User
                     return;
                 }
 
-                var OptionCamera = CrossMedia.Current;
-                var StoreOtions = new StoreCameraMediaOptions()
+                var storeOptions = new StoreCameraMediaOptions()
                 {
                     Directory = "Sample",
-                    Name = $"test.jpg",
+                    Name = "test.jpg",
                     PhotoSize = PhotoSize.Small,
                     CompressionQuality = 92
 
 
                 };
-                var file = await OptionCamera.TakePhotoAsync(StoreOtions);
+                var file = await CrossMedia.Current.TakePhotoAsync(storeOptions);
                 if (file == null)
                     return;
 
                 byte[] filebytearray;
                 using (file)
-                using (var Mystream = file.GetStream())
+                using (var stream = file.GetStream())
                 {
                     var memory = new MemoryStream();
-                    Mystream.CopyTo(memory);
+                    stream.CopyTo(memory);
                     filebytearray = memory.ToArray();
                 }
                 filebytearray = DependencyService.Get<ICopmressImage>().ResizeImage(filebytearray, 100, 100);
@@ -208,8 +207,7 @@ namespace GARVETEC.Views.User
                 {
                     return new MemoryStream(filebytearray);
                 });
-                String imageBase64 = System.Convert.ToBase64String(filebytearray);
-                ImageBase64 = imageBase64;
+                ImageBase64 = System.Convert.ToBase64String(filebytearray);
             }
             catch (Exception ex)
             {
@@ -229,19 +227,19 @@ namespace GARVETEC.Views.User
 
                 byte[] filebytearray;
                 using (file)
-                using (var Mystream = file.GetStream())
+                using (var stream = file.GetStream())
                 {
                     var memory = new MemoryStream();
-                    Mystream.CopyTo(memory);
+                    stream.CopyTo(memory);
                     filebytearray = memory.ToArray();
                 }
                 filebytearray = DependencyService.Get<ICopmressImage>().ResizeImage(filebytearray, 100, 100);
                 String imageBase64 = System.Convert.ToBase64String(filebytearray);
                 ImageBase64 = imageBase64;
-                byte[] Base64Stream = Convert.FromBase64String(imageBase64);
+                byte[] imageBytes = Convert.FromBase64String(imageBase64);
                 profileImage.Source = ImageSource.FromStream(() =>
                 {
-                    return new MemoryStream(Base64Stream);
+                    return new MemoryStream(imageBytes);
                 });
 
             }
