@@ -84,12 +84,12 @@ namespace GARVETEC.Views
         {
             if (CrossConnectivity.Current.IsConnected)
             {
-                var p = new ApiService();
+                var apiService = new ApiService();
                 // The loading dialog covers only the request and is hidden once the result
                 // returns.
                 Acr.UserDialogs.UserDialogs.Instance.ShowLoading("Please Wait...");
                 string url = ApiService.DeveloperAddress ?? "http://apps-api.example/api/Work";
-                var returnedData = await p.GenericGetOne<AppDeveloperModel>(url);
+                var returnedData = await apiService.GenericGetOne<AppDeveloperModel>(url);
                 Acr.UserDialogs.UserDialogs.Instance.HideLoading();
                 return returnedData;
             }

@@ -61,14 +61,14 @@ namespace GARVETEC.Views
 				if (CrossConnectivity.Current.IsConnected)
 				{
 					var user = SqliteService.GetOneObject<UserModel>();
-					var res = await ((AgendaViewModel)BindingContext).GetNotifications(user.token);
-					if (res != null)
+					var notifications = await ((AgendaViewModel)BindingContext).GetNotifications(user.token);
+					if (notifications != null)
 					{
-						if (res.Count > 0)
+						if (notifications.Count > 0)
 						{
 							notificationLabel.IsVisible = false;
 							notificationList.IsVisible = true;
-							notificationList.ItemsSource = res;
+							notificationList.ItemsSource = notifications;
 						}
 						else
 						{

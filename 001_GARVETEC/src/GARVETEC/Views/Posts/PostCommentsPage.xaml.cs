@@ -16,12 +16,12 @@ namespace GARVETEC.Views.Posts
     {
         List<CommentModel> commentList;
         public NewsFeedModel newsFeedModel = new NewsFeedModel();
-        public PostCommentsPage(NewsFeedModel _newsFeedModel)
+        public PostCommentsPage(NewsFeedModel newsFeed)
         {
              try
               {
                     InitializeComponent();
-                    newsFeedModel = _newsFeedModel;
+                    newsFeedModel = newsFeed;
                     BindingContext = new AllEventsViewModel(Navigation);
 
              }

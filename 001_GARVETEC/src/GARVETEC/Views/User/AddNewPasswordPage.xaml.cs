@@ -49,7 +49,7 @@ namespace GARVETEC.Views.User
             DependencyService.Get<ISound>().MakeSound();
         }
         /// <summary>
-        /// Password Show 1
+        /// Shows or hides the new password.
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
@@ -69,7 +69,7 @@ namespace GARVETEC.Views.User
             catch { }
         }
         /// <summary>
-        /// Password 2
+        /// Shows or hides the confirmed password.
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
@@ -100,7 +100,7 @@ namespace GARVETEC.Views.User
                         if (CrossConnectivity.Current.IsConnected)
                         {
                             ApiService service = new ApiService();
-                            AddNewPasswordModel password = new AddNewPasswordModel()
+                            AddNewPasswordModel model = new AddNewPasswordModel()
                             {
                                 token = newToken,
                                 new_password = newPassword.Text
@@ -108,7 +108,7 @@ namespace GARVETEC.Views.User
                             //start loading
                             UserDialogs.Instance.ShowLoading("Please Wait ...");
                             //get response for adding the new password
-                            ResponseRegister responseAddNewPassword = await service.GetOneWithPost<ResponseRegister, AddNewPasswordModel>(password, "webservice", "add_new_password.php");
+                            ResponseRegister responseAddNewPassword = await service.GetOneWithPost<ResponseRegister, AddNewPasswordModel>(model, "webservice", "add_new_password.php");
                             //stop loading
                             UserDialogs.Instance.HideLoading();
                             //some code to switch page
