@@ -23,7 +23,7 @@ namespace GARVETEC.Models
         public string device_type { get; set; }
     }
 
-    public class ForgtPasswordModel
+    public class ForgetPasswordModel
     {
         public string email { get; set; }
     }

@@ -236,14 +236,14 @@ namespace GARVETEC.ViewModels
                         if (ValidationServices.EmailValidation(Email))
                         {
                             ApiService apiService = new ApiService();
-                            ForgtPasswordModel passwordModel = new ForgtPasswordModel
+                            ForgetPasswordModel passwordModel = new ForgetPasswordModel
                             {
                                 email = Email
                             };
 
                             UserDialogs.Instance.ShowLoading("Please Wait ...");
 
-                            ResponseRegister responseRegister = await apiService.GetOneWithPost<ResponseRegister, ForgtPasswordModel>(passwordModel, "webservice", "forget_password.php");
+                            ResponseRegister responseRegister = await apiService.GetOneWithPost<ResponseRegister, ForgetPasswordModel>(passwordModel, "webservice", "forget_password.php");
 
                             UserDialogs.Instance.HideLoading();
 
