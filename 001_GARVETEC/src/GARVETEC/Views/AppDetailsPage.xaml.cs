@@ -81,7 +81,7 @@ namespace GARVETEC.Views
         }
         #endregion
 
-        #region 
+        #region Event Handlers
 
         async void GoBack(object sender, EventArgs e)
         {
