@@ -78,7 +78,7 @@ namespace Service.Tests
             get
             {
                 string dir = Path.GetDirectoryName(typeof(ServiceRun).Assembly.Location);
-                while (!Directory.Exists(Path.Combine(dir, "002_SimpleMDSAutoUploader")))
+                while (!Directory.Exists(Path.Combine(dir, "src", "SimpleMDS_AutoUploader")))
                     dir = Path.GetDirectoryName(dir);
                 return dir;
             }
@@ -98,7 +98,7 @@ namespace Service.Tests
             StringBuilder settings = new StringBuilder();
             foreach (string key in keys)
                 settings.AppendFormat("    <add key=\"{0}\" value=\"{1}\" />\n", key, SecurityElementEscape(values[key]));
-            string template = File.ReadAllText(Path.Combine(RepoRoot, "002_SimpleMDSAutoUploader", "src", "App.config"));
+            string template = File.ReadAllText(Path.Combine(RepoRoot, "src", "SimpleMDS_AutoUploader", "App.config"));
             int start = template.IndexOf("<appSettings>") + "<appSettings>".Length;
             int end = template.IndexOf("</appSettings>");
             string config = template.Substring(0, start) + "\n" + settings + "  " + template.Substring(end);
